@@ -1,0 +1,247 @@
+// Stand-in for the platform's system indicators, written from their standard public definitions, with
+// only the overloads and outputs that the scripts call.
+using System;
+using System.Windows.Media;
+using NinjaTrader.Gui;
+using NinjaTrader.NinjaScript;
+
+namespace NinjaTrader.NinjaScript.Indicators
+{
+	/// <summary>Exponential moving average: k = 2 / (period + 1), seeded with the first input value.</summary>
+	public class EMA : Indicator
+	{
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "EMA";
+				Period = 14;
+				AddPlot(new Stroke(Brushes.Orange, 1), PlotStyle.Line, "EMA");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			double k = 2.0 / (Period + 1);
+			Value[0] = CurrentBar == 0 ? Input[0] : Input[0] * k + (1 - k) * Value[1];
+		}
+	}
+
+	/// <summary>Welles Wilder's average directional index over the period.</summary>
+	public class ADX : Indicator
+	{
+		private Series<double> trueRange, plusMove, minusMove, smoothTrueRange, smoothPlus, smoothMinus;
+
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "ADX";
+				Period = 14;
+				AddPlot(new Stroke(Brushes.DodgerBlue, 2), PlotStyle.Line, "ADX");
+			}
+			else if (State == State.DataLoaded)
+			{
+				smoothTrueRange = new Series<double>(this);
+				smoothPlus = new Series<double>(this);
+				smoothMinus = new Series<double>(this);
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			if (CurrentBar == 0)
+			{
+				smoothTrueRange[0] = High[0] - Low[0];
+				smoothPlus[0] = 0;
+				smoothMinus[0] = 0;
+				Value[0] = 50;
+				return;
+			}
+			double tr = Math.Max(High[0] - Low[0], Math.Max(Math.Abs(High[0] - Close[1]), Math.Abs(Low[0] - Close[1])));
+			double up = High[0] - High[1], down = Low[1] - Low[0];
+			double plus = up > down && up > 0 ? up : 0;
+			double minus = down > up && down > 0 ? down : 0;
+			if (CurrentBar < Period)
+			{
+				smoothTrueRange[0] = smoothTrueRange[1] + tr;
+				smoothPlus[0] = smoothPlus[1] + plus;
+				smoothMinus[0] = smoothMinus[1] + minus;
+			}
+			else
+			{
+				smoothTrueRange[0] = smoothTrueRange[1] - smoothTrueRange[1] / Period + tr;
+				smoothPlus[0] = smoothPlus[1] - smoothPlus[1] / Period + plus;
+				smoothMinus[0] = smoothMinus[1] - smoothMinus[1] / Period + minus;
+			}
+			double diPlus = smoothTrueRange[0] == 0 ? 0 : 100 * smoothPlus[0] / smoothTrueRange[0];
+			double diMinus = smoothTrueRange[0] == 0 ? 0 : 100 * smoothMinus[0] / smoothTrueRange[0];
+			double dx = diPlus + diMinus == 0 ? 0 : 100 * Math.Abs(diPlus - diMinus) / (diPlus + diMinus);
+			Value[0] = CurrentBar < Period ? (Value[1] * CurrentBar + dx) / (CurrentBar + 1) : (Value[1] * (Period - 1) + dx) / Period;
+		}
+	}
+
+	/// <summary>Relative strength index with Wilder's smoothing; Avg is its EMA over smooth bars.</summary>
+	public class RSI : Indicator
+	{
+		private Series<double> averageUp, averageDown;
+
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		[NinjaScriptProperty]
+		public int Smooth { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "RSI";
+				Period = 14;
+				Smooth = 3;
+				AddPlot(new Stroke(Brushes.DodgerBlue, 1), PlotStyle.Line, "RSI");
+				AddPlot(new Stroke(Brushes.Orange, 1), PlotStyle.Line, "Avg");
+			}
+			else if (State == State.DataLoaded)
+			{
+				averageUp = new Series<double>(this);
+				averageDown = new Series<double>(this);
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			if (CurrentBar == 0)
+			{
+				Value[0] = 50;
+				Avg[0] = 50;
+				return;
+			}
+			double change = Input[0] - Input[1];
+			double up = Math.Max(change, 0), down = Math.Max(-change, 0);
+			int n = Math.Min(CurrentBar, Period);
+			averageUp[0] = (averageUp[1] * (n - 1) + up) / n;
+			averageDown[0] = (averageDown[1] * (n - 1) + down) / n;
+			Value[0] = averageDown[0] == 0 ? (averageUp[0] == 0 ? 50 : 100) : 100 - 100 / (1 + averageUp[0] / averageDown[0]);
+			double k = 2.0 / (Smooth + 1);
+			Avg[0] = Value[0] * k + (1 - k) * Avg[1];
+		}
+
+		public Series<double> Avg { get { return Values[1]; } }
+	}
+
+	/// <summary>Commodity channel index: (typical price - its SMA) / (0.015 x mean deviation).</summary>
+	public class CCI : Indicator
+	{
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "CCI";
+				Period = 14;
+				AddPlot(new Stroke(Brushes.Orange, 2), PlotStyle.Line, "CCI");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			int n = Math.Min(Period, CurrentBar + 1);
+			double mean = 0, deviation = 0;
+			for (int i = 0; i < n; i++)
+				mean += Typical(i) / n;
+			for (int i = 0; i < n; i++)
+				deviation += Math.Abs(Typical(i) - mean) / n;
+			Value[0] = deviation == 0 ? 0 : (Typical(0) - mean) / (0.015 * deviation);
+		}
+
+		private double Typical(int barsAgo) { return (High[barsAgo] + Low[barsAgo] + Close[barsAgo]) / 3; }
+	}
+
+	/// <summary>Double smoothed stochastics: a stochastic of the 3-bar EMA of the raw stochastic, smoothed again.</summary>
+	public class DoubleStochastics : Indicator
+	{
+		private Series<double> raw, firstSmooth, second;
+
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "DoubleStochastics";
+				Period = 10;
+				AddPlot(new Stroke(Brushes.Red, 2), PlotStyle.Line, "K");
+			}
+			else if (State == State.DataLoaded)
+			{
+				raw = new Series<double>(this);
+				firstSmooth = new Series<double>(this);
+				second = new Series<double>(this);
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			int n = Math.Min(Period, CurrentBar + 1);
+			double k = 2.0 / (3 + 1);
+			double highest = High[HighestBar(High, n)], lowest = Low[LowestBar(Low, n)];
+			raw[0] = highest - lowest > 0 ? 100 * (Close[0] - lowest) / (highest - lowest) : (CurrentBar == 0 ? 50 : raw[1]);
+			firstSmooth[0] = CurrentBar == 0 ? raw[0] : raw[0] * k + (1 - k) * firstSmooth[1];
+			double top = firstSmooth[HighestBar(firstSmooth, n)], bottom = firstSmooth[LowestBar(firstSmooth, n)];
+			second[0] = top - bottom > 0 ? 100 * (firstSmooth[0] - bottom) / (top - bottom) : (CurrentBar == 0 ? 50 : second[1]);
+			Value[0] = CurrentBar == 0 ? second[0] : second[0] * k + (1 - k) * Value[1];
+		}
+	}
+
+	/// <summary>Psychological line: the share, in percent, of the last period bars that closed above the bar before.</summary>
+	public class PsychologicalLine : Indicator
+	{
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "PsychologicalLine";
+				Period = 10;
+				AddPlot(new Stroke(Brushes.DodgerBlue, 1), PlotStyle.Line, "Psy");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			int up = 0;
+			for (int i = 0; i < Period && i + 1 <= CurrentBar; i++)
+				if (Input[i] > Input[i + 1])
+					up++;
+			Value[0] = 100.0 * up / Period;
+		}
+	}
+
+	public partial class Indicator
+	{
+		public EMA EMA(int period) { return EMA(Input, period); }
+		public EMA EMA(ISeries<double> input, int period) { return CacheIndicator<EMA>(input, i => i.Period = period, period); }
+		public ADX ADX(int period) { return ADX(Input, period); }
+		public ADX ADX(ISeries<double> input, int period) { return CacheIndicator<ADX>(input, i => i.Period = period, period); }
+		public RSI RSI(int period, int smooth) { return RSI(Input, period, smooth); }
+		public RSI RSI(ISeries<double> input, int period, int smooth) { return CacheIndicator<RSI>(input, i => { i.Period = period; i.Smooth = smooth; }, period, smooth); }
+		public CCI CCI(int period) { return CCI(Input, period); }
+		public CCI CCI(ISeries<double> input, int period) { return CacheIndicator<CCI>(input, i => i.Period = period, period); }
+		public DoubleStochastics DoubleStochastics(int period) { return DoubleStochastics(Input, period); }
+		public DoubleStochastics DoubleStochastics(ISeries<double> input, int period) { return CacheIndicator<DoubleStochastics>(input, i => i.Period = period, period); }
+		public PsychologicalLine PsychologicalLine(int period) { return PsychologicalLine(Input, period); }
+		public PsychologicalLine PsychologicalLine(ISeries<double> input, int period) { return CacheIndicator<PsychologicalLine>(input, i => i.Period = period, period); }
+	}
+}
