@@ -55,6 +55,8 @@ public static class Program
 		{
 			host.Add(script, ParsePeriod(Option(options, "period", "Minute 1")), s => { foreach (KeyValuePair<string, string> setting in settings) Apply(s, setting.Key, setting.Value); });
 			host.Run();
+			foreach (NinjaTrader.NinjaScript.DrawingTools.DrawingTool drawing in script.DrawObjects)
+				Console.WriteLine("Drawing " + drawing.Tag + " " + drawing.GetType().Name);
 		}
 		catch (VendorLicenseException refused)
 		{

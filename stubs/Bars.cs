@@ -241,3 +241,9 @@ namespace NinjaTrader.Data
 		public bool IsValidDataPoint(int barsAgo) { return bars.IsValidDataPoint(barsAgo); }
 	}
 }
+
+namespace NinjaTrader.Custom.Indicators
+{
+	/// <summary>The custom bars types that the scripts add by number; 1596 is the renko type built above.</summary>
+	public enum ExtendedBarsPeriodType { Renko = 1596 }
+}

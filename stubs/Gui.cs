@@ -82,3 +82,15 @@ namespace NinjaTrader.Gui.Chart
 {
 	public enum ScaleJustification { Left, Right, Overlay }
 }
+
+namespace NinjaTrader.Gui.Tools
+{
+	public class SimpleFont
+	{
+		public SimpleFont(string familySerialize, double size) { Family = familySerialize; Size = size; }
+
+		public string Family { get; set; }
+
+		public double Size { get; set; }
+	}
+}

@@ -106,6 +106,7 @@ namespace NinjaTrader.NinjaScript
 			Plots = new List<Plot>();
 			Values = new List<Series<double>>();
 			PlotBrushes = new List<Series<Brush>>();
+			DrawObjects = new List<NinjaTrader.NinjaScript.DrawingTools.DrawingTool>();
 			AsOf = -1;
 		}
 
@@ -231,6 +232,9 @@ namespace NinjaTrader.NinjaScript
 			PlotBrushes.Add(new Series<Brush>(this));
 		}
 		#endregion
+
+		/// <summary>The drawings this script made, one a tag.</summary>
+		public List<NinjaTrader.NinjaScript.DrawingTools.DrawingTool> DrawObjects { get; private set; }
 
 		#region Bars
 		public int BarsInProgress { get; private set; }

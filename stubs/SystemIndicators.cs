@@ -229,6 +229,114 @@ namespace NinjaTrader.NinjaScript.Indicators
 		}
 	}
 
+	/// <summary>Linearly weighted moving average: weights 1 (oldest) to period (newest) over the bars there are.</summary>
+	public class WMA : Indicator
+	{
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "WMA";
+				Period = 14;
+				AddPlot(new Stroke(Brushes.Orange, 1), PlotStyle.Line, "WMA");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			int n = Math.Min(Period, CurrentBar + 1);
+			double sum = 0, weights = 0;
+			for (int i = 0; i < n; i++)
+			{
+				sum += (n - i) * Input[i];
+				weights += n - i;
+			}
+			Value[0] = sum / weights;
+		}
+	}
+
+	/// <summary>The current session's open, high and low so far.</summary>
+	public class CurrentDayOHL : Indicator
+	{
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "CurrentDayOHL";
+				AddPlot(new Stroke(Brushes.Orange, 1), PlotStyle.Square, "Current open");
+				AddPlot(new Stroke(Brushes.Green, 1), PlotStyle.Square, "Current high");
+				AddPlot(new Stroke(Brushes.Red, 1), PlotStyle.Square, "Current low");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			bool first = Bars.IsFirstBarOfSession;
+			CurrentOpen[0] = first ? Open[0] : CurrentOpen[1];
+			CurrentHigh[0] = first ? High[0] : Math.Max(CurrentHigh[1], High[0]);
+			CurrentLow[0] = first ? Low[0] : Math.Min(CurrentLow[1], Low[0]);
+		}
+
+		public Series<double> CurrentOpen { get { return Values[0]; } }
+		public Series<double> CurrentHigh { get { return Values[1]; } }
+		public Series<double> CurrentLow { get { return Values[2]; } }
+	}
+
+	/// <summary>The prior session's open, high, low and close, from the first bar of the second session on.</summary>
+	public class PriorDayOHLC : Indicator
+	{
+		private double open, high, low, close;
+		private bool hasPrior;
+		private double priorOpen, priorHigh, priorLow, priorClose;
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "PriorDayOHLC";
+				AddPlot(new Stroke(Brushes.SteelBlue, 1), PlotStyle.Hash, "Prior open");
+				AddPlot(new Stroke(Brushes.DodgerBlue, 1), PlotStyle.Hash, "Prior high");
+				AddPlot(new Stroke(Brushes.Red, 1), PlotStyle.Hash, "Prior low");
+				AddPlot(new Stroke(Brushes.SteelBlue, 1), PlotStyle.Hash, "Prior close");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			if (Bars.IsFirstBarOfSession)
+			{
+				if (CurrentBar > 0)
+				{
+					hasPrior = true;
+					priorOpen = open;
+					priorHigh = high;
+					priorLow = low;
+					priorClose = close;
+				}
+				open = Open[0];
+				high = High[0];
+				low = Low[0];
+			}
+			high = Math.Max(high, High[0]);
+			low = Math.Min(low, Low[0]);
+			close = Close[0];
+			if (!hasPrior)
+				return;
+			PriorOpen[0] = priorOpen;
+			PriorHigh[0] = priorHigh;
+			PriorLow[0] = priorLow;
+			PriorClose[0] = priorClose;
+		}
+
+		public Series<double> PriorOpen { get { return Values[0]; } }
+		public Series<double> PriorHigh { get { return Values[1]; } }
+		public Series<double> PriorLow { get { return Values[2]; } }
+		public Series<double> PriorClose { get { return Values[3]; } }
+	}
+
 	public partial class Indicator
 	{
 		public EMA EMA(int period) { return EMA(Input, period); }
@@ -243,5 +351,11 @@ namespace NinjaTrader.NinjaScript.Indicators
 		public DoubleStochastics DoubleStochastics(ISeries<double> input, int period) { return CacheIndicator<DoubleStochastics>(input, i => i.Period = period, period); }
 		public PsychologicalLine PsychologicalLine(int period) { return PsychologicalLine(Input, period); }
 		public PsychologicalLine PsychologicalLine(ISeries<double> input, int period) { return CacheIndicator<PsychologicalLine>(input, i => i.Period = period, period); }
+		public WMA WMA(int period) { return WMA(Input, period); }
+		public WMA WMA(ISeries<double> input, int period) { return CacheIndicator<WMA>(input, i => i.Period = period, period); }
+		public CurrentDayOHL CurrentDayOHL() { return CurrentDayOHL(Input); }
+		public CurrentDayOHL CurrentDayOHL(ISeries<double> input) { return CacheIndicator<CurrentDayOHL>(input, i => {}); }
+		public PriorDayOHLC PriorDayOHLC() { return PriorDayOHLC(Input); }
+		public PriorDayOHLC PriorDayOHLC(ISeries<double> input) { return CacheIndicator<PriorDayOHLC>(input, i => {}); }
 	}
 }
