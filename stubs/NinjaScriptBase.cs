@@ -107,6 +107,8 @@ namespace NinjaTrader.NinjaScript
 			Values = new List<Series<double>>();
 			PlotBrushes = new List<Series<Brush>>();
 			DrawObjects = new List<NinjaTrader.NinjaScript.DrawingTools.DrawingTool>();
+			BackBrushes = new Series<Brush>(this);
+			BarBrushes = new Series<Brush>(this);
 			AsOf = -1;
 		}
 
@@ -224,6 +226,23 @@ namespace NinjaTrader.NinjaScript
 		public List<Series<Brush>> PlotBrushes { get; private set; }
 
 		public Series<double> Value { get { return Values[0]; } }
+
+		/// <summary>The chart background and bar colours, stored per primary bar.</summary>
+		public Series<Brush> BackBrushes { get; private set; }
+
+		public Series<Brush> BarBrushes { get; private set; }
+
+		public Brush BackBrush
+		{
+			get { return BackBrushes[0]; }
+			set { BackBrushes[0] = value; }
+		}
+
+		public Brush BarBrush
+		{
+			get { return BarBrushes[0]; }
+			set { BarBrushes[0] = value; }
+		}
 
 		public void AddPlot(Stroke stroke, PlotStyle plotStyle, string name)
 		{

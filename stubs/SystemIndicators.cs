@@ -258,6 +258,98 @@ namespace NinjaTrader.NinjaScript.Indicators
 		}
 	}
 
+	/// <summary>Simple moving average over the period (the bars there are, at first).</summary>
+	public class SMA : Indicator
+	{
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "SMA";
+				Period = 14;
+				AddPlot(new Stroke(Brushes.Orange, 1), PlotStyle.Line, "SMA");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			int n = Math.Min(Period, CurrentBar + 1);
+			double sum = 0;
+			for (int i = 0; i < n; i++)
+				sum += Input[i];
+			Value[0] = sum / n;
+		}
+	}
+
+	/// <summary>Hull moving average: the WMA over sqrt(period) bars of 2 x WMA(period / 2) - WMA(period).</summary>
+	public class HMA : Indicator
+	{
+		private Series<double> difference;
+
+		[NinjaScriptProperty]
+		public int Period { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "HMA";
+				Period = 21;
+				AddPlot(new Stroke(Brushes.Orange, 1), PlotStyle.Line, "HMA");
+			}
+			else if (State == State.DataLoaded)
+				difference = new Series<double>(this);
+		}
+
+		protected override void OnBarUpdate()
+		{
+			difference[0] = 2 * WMA(Input, Math.Max(1, Period / 2))[0] - WMA(Input, Period)[0];
+			Value[0] = WMA(difference, Math.Max(1, (int)Math.Sqrt(Period)))[0];
+		}
+	}
+
+	/// <summary>MACD: Default = EMA(fast) - EMA(slow), Avg = its EMA over smooth bars, Diff = Default - Avg.</summary>
+	public class MACD : Indicator
+	{
+		[NinjaScriptProperty]
+		public int Fast { get; set; }
+
+		[NinjaScriptProperty]
+		public int Slow { get; set; }
+
+		[NinjaScriptProperty]
+		public int Smooth { get; set; }
+
+		protected override void OnStateChange()
+		{
+			if (State == State.SetDefaults)
+			{
+				Name = "MACD";
+				Fast = 12;
+				Slow = 26;
+				Smooth = 9;
+				AddPlot(new Stroke(Brushes.DodgerBlue, 1), PlotStyle.Line, "Macd");
+				AddPlot(new Stroke(Brushes.Orange, 1), PlotStyle.Line, "Avg");
+				AddPlot(new Stroke(Brushes.DodgerBlue, 2), PlotStyle.Bar, "Diff");
+			}
+		}
+
+		protected override void OnBarUpdate()
+		{
+			double k = 2.0 / (Smooth + 1);
+			Default[0] = EMA(Input, Fast)[0] - EMA(Input, Slow)[0];
+			Avg[0] = CurrentBar == 0 ? Default[0] : Default[0] * k + (1 - k) * Avg[1];
+			Diff[0] = Default[0] - Avg[0];
+		}
+
+		public Series<double> Default { get { return Values[0]; } }
+		public Series<double> Avg { get { return Values[1]; } }
+		public Series<double> Diff { get { return Values[2]; } }
+	}
+
 	/// <summary>The current session's open, high and low so far.</summary>
 	public class CurrentDayOHL : Indicator
 	{
@@ -353,6 +445,10 @@ namespace NinjaTrader.NinjaScript.Indicators
 		public PsychologicalLine PsychologicalLine(ISeries<double> input, int period) { return CacheIndicator<PsychologicalLine>(input, i => i.Period = period, period); }
 		public WMA WMA(int period) { return WMA(Input, period); }
 		public WMA WMA(ISeries<double> input, int period) { return CacheIndicator<WMA>(input, i => i.Period = period, period); }
+		public SMA SMA(ISeries<double> input, int period) { return CacheIndicator<SMA>(input, i => i.Period = period, period); }
+		public HMA HMA(ISeries<double> input, int period) { return CacheIndicator<HMA>(input, i => i.Period = period, period); }
+		public MACD MACD(int fast, int slow, int smooth) { return MACD(Input, fast, slow, smooth); }
+		public MACD MACD(ISeries<double> input, int fast, int slow, int smooth) { return CacheIndicator<MACD>(input, i => { i.Fast = fast; i.Slow = slow; i.Smooth = smooth; }, fast, slow, smooth); }
 		public CurrentDayOHL CurrentDayOHL() { return CurrentDayOHL(Input); }
 		public CurrentDayOHL CurrentDayOHL(ISeries<double> input) { return CacheIndicator<CurrentDayOHL>(input, i => {}); }
 		public PriorDayOHLC PriorDayOHLC() { return PriorDayOHLC(Input); }
