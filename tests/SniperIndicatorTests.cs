@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Media;
 using NinjaTrader.NinjaScript.Indicators;
 using NinjaTrader.NinjaScript.Indicators.SniperIndicators;
@@ -24,6 +25,16 @@ namespace NinjaTrader.Custom.Tests
 			Assert.Null(falling[0]);
 			Assert.Same(System.Windows.Media.Brushes.DarkOliveGreen, falling[59]);
 			Assert.Same(System.Windows.Media.Brushes.DarkRed, rising[59]);
+		}
+
+		[Fact]
+		public void DivergenceOBOS_marks_a_high_ADX_alone_silver_and_three_oversold_readings_without_it_yellow()
+		{
+			double[] bounce = Run.Line(6000, -1, 40).Concat(new double[] { 5962 }).ToArray();
+			double[] choppy = Enumerable.Range(0, 7).Select(i => 6000 - i + (i % 2 == 0 ? 0 : 2.5)).ToArray();
+
+			Assert.Same(System.Windows.Media.Brushes.Silver, Brushes(new SniperDivergenceOBOS(), bounce)[40]);
+			Assert.Same(System.Windows.Media.Brushes.Yellow, Brushes(new SniperDivergenceOBOS(), choppy)[6]);
 		}
 
 		[Fact]
