@@ -36,7 +36,9 @@ public static class Program
 			Console.Error.WriteLine(Usage);
 			return 2;
 		}
-		Type type = typeof(Host).Assembly.GetTypes().FirstOrDefault(t => typeof(NinjaScriptBase).IsAssignableFrom(t) && !t.IsAbstract && string.Equals(t.Name, positional[0], StringComparison.OrdinalIgnoreCase));
+		// An exact name first: the strategy "ema" and the indicator "EMA" differ only in case.
+		Type[] scripts = typeof(Host).Assembly.GetTypes().Where(t => typeof(NinjaScriptBase).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
+		Type type = scripts.FirstOrDefault(t => t.Name == positional[0]) ?? scripts.FirstOrDefault(t => string.Equals(t.Name, positional[0], StringComparison.OrdinalIgnoreCase));
 		if (type == null)
 		{
 			Console.Error.WriteLine("No indicator or strategy named " + positional[0] + ".");
@@ -50,13 +52,23 @@ public static class Program
 		if (options.ContainsKey("realtime-from"))
 			host.RealtimeFrom = DateTime.ParseExact(options["realtime-from"], "yyyyMMdd HHmmss", CultureInfo.InvariantCulture);
 		NinjaScriptBase script = (NinjaScriptBase)Activator.CreateInstance(type);
-		host.PrimaryBarClosed += s => { if (s == script) Console.WriteLine(BarLine(script)); };
+		StrategyBase strategy = script as StrategyBase;
+		if (strategy == null)
+			host.PrimaryBarClosed += s => { if (s == script) Console.WriteLine(BarLine(script)); };
+		else
+		{
+			strategy.OrderUpdated += order => Console.WriteLine("Order " + order);
+			strategy.ExecutionUpdated += execution => Console.WriteLine("Fill " + execution);
+			strategy.TradeClosed += trade => Console.WriteLine("Trade " + trade);
+		}
 		try
 		{
 			host.Add(script, ParsePeriod(Option(options, "period", "Minute 1")), s => { foreach (KeyValuePair<string, string> setting in settings) Apply(s, setting.Key, setting.Value); });
 			host.Run();
 			foreach (NinjaTrader.NinjaScript.DrawingTools.DrawingTool drawing in script.DrawObjects)
 				Console.WriteLine("Drawing " + drawing.Tag + " " + drawing.GetType().Name);
+			if (strategy != null)
+				Console.WriteLine(Summary(strategy));
 		}
 		catch (VendorLicenseException refused)
 		{
@@ -97,6 +109,14 @@ public static class Program
 		else
 			value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		property.SetValue(script, value);
+	}
+
+	private static string Summary(StrategyBase strategy)
+	{
+		string text = string.Format(CultureInfo.InvariantCulture, "Summary: {0} trades, cumulative profit {1:0.00}", strategy.SystemPerformance.AllTrades.Count, strategy.SystemPerformance.AllTrades.TradesPerformance.Currency.CumProfit);
+		if (strategy.Position.MarketPosition != MarketPosition.Flat)
+			text += string.Format(CultureInfo.InvariantCulture, ", open {0} {1} @ {2}", strategy.Position.MarketPosition, strategy.Position.Quantity, strategy.Position.AveragePrice);
+		return text;
 	}
 
 	private static string BarLine(NinjaScriptBase script)

@@ -455,3 +455,12 @@ namespace NinjaTrader.NinjaScript.Indicators
 		public PriorDayOHLC PriorDayOHLC(ISeries<double> input) { return CacheIndicator<PriorDayOHLC>(input, i => {}); }
 	}
 }
+
+namespace NinjaTrader.NinjaScript.Strategies
+{
+	public partial class Strategy
+	{
+		public NinjaTrader.NinjaScript.Indicators.EMA EMA(int period) { return EMA(Input, period); }
+		public NinjaTrader.NinjaScript.Indicators.EMA EMA(ISeries<double> input, int period) { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.EMA>(input, i => i.Period = period, period); }
+	}
+}
