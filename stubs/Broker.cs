@@ -376,6 +376,7 @@ namespace NinjaTrader.NinjaScript
 				if (TradeClosed != null)
 					TradeClosed(trade);
 			OnExecutionUpdate(execution, execution.ExecutionId, price, quantity, execution.MarketPosition, order.OrderId, execution.Time);
+			Account.RaiseUnrealizedProfitLoss();
 
 			if (entered != null)
 			{

@@ -53,6 +53,7 @@ namespace NinjaTrader.NinjaScript
 			Ticks = ticks;
 			Instrument = instrument;
 			Output = Console.Out;
+			Account = new Account();
 			NowKey = -1;
 			CurrentTick = -1;
 		}
@@ -62,6 +63,9 @@ namespace NinjaTrader.NinjaScript
 		public Instrument Instrument { get; private set; }
 
 		public TextWriter Output { get; set; }
+
+		/// <summary>The one simulated account that every strategy of the run trades on.</summary>
+		public Account Account { get; private set; }
 
 		/// <summary>The first tick at or after this time, and all after it, are played as realtime.</summary>
 		public DateTime? RealtimeFrom { get; set; }
@@ -130,6 +134,8 @@ namespace NinjaTrader.NinjaScript
 				script.SetState(State.Realtime);
 			}
 			running.Add(script);
+			if (script is StrategyBase)
+				Account.Strategies.Add((StrategyBase)script);
 		}
 
 		/// <summary>Plays every tick, then takes the scripts to Terminated.</summary>

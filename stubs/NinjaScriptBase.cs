@@ -189,6 +189,8 @@ namespace NinjaTrader.NinjaScript
 
 		internal virtual void OnTick(Tick tick) {}
 
+		protected virtual void OnRender(ChartControl chartControl, ChartScale chartScale) {}
+
 		internal virtual void AfterPrimaryBar() {}
 
 		protected void VendorLicense(string vendor, string product, string url, string email)
@@ -204,6 +206,7 @@ namespace NinjaTrader.NinjaScript
 
 		#region Settings
 		public string Name { get; set; }
+		public virtual string DisplayName { get { return Name; } }
 		public string Description { get; set; }
 		public Calculate Calculate { get; set; }
 		public bool IsOverlay { get; set; }
@@ -216,6 +219,7 @@ namespace NinjaTrader.NinjaScript
 		public bool IsSuspendedWhileInactive { get; set; }
 		public bool IsAutoScale { get; set; }
 		public MaximumBarsLookBack MaximumBarsLookBack { get; set; }
+		public bool ArePlotsConfigurable { get; set; }
 		#endregion
 
 		#region Plots
@@ -254,6 +258,11 @@ namespace NinjaTrader.NinjaScript
 
 		/// <summary>The drawings this script made, one a tag.</summary>
 		public List<NinjaTrader.NinjaScript.DrawingTools.DrawingTool> DrawObjects { get; private set; }
+
+		/// <summary>The chart the script is on: null unless the host puts it on a chart window.</summary>
+		public ChartControl ChartControl { get; internal set; }
+
+		public ChartPanel ChartPanel { get; internal set; }
 
 		#region Bars
 		public int BarsInProgress { get; private set; }

@@ -136,6 +136,9 @@ namespace NinjaTrader.NinjaScript.Strategies
 	{
 		private readonly List<IndicatorBase> chartIndicators = new List<IndicatorBase>();
 
+		/// <summary>The indicators shown on the strategy's chart, in the order added.</summary>
+		public List<IndicatorBase> ChartIndicators { get { return chartIndicators; } }
+
 		/// <summary>Shows the indicator on the strategy's chart; the host computes it like every child.</summary>
 		public void AddChartIndicator(IndicatorBase indicator)
 		{

@@ -462,5 +462,13 @@ namespace NinjaTrader.NinjaScript.Strategies
 	{
 		public NinjaTrader.NinjaScript.Indicators.EMA EMA(int period) { return EMA(Input, period); }
 		public NinjaTrader.NinjaScript.Indicators.EMA EMA(ISeries<double> input, int period) { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.EMA>(input, i => i.Period = period, period); }
+		public NinjaTrader.NinjaScript.Indicators.WMA WMA(int period) { return WMA(Input, period); }
+		public NinjaTrader.NinjaScript.Indicators.WMA WMA(ISeries<double> input, int period) { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.WMA>(input, i => i.Period = period, period); }
+		public NinjaTrader.NinjaScript.Indicators.ADX ADX(int period) { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.ADX>(Input, i => i.Period = period, period); }
+		public NinjaTrader.NinjaScript.Indicators.RSI RSI(int period, int smooth) { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.RSI>(Input, i => { i.Period = period; i.Smooth = smooth; }, period, smooth); }
+		public NinjaTrader.NinjaScript.Indicators.MACD MACD(int fast, int slow, int smooth) { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.MACD>(Input, i => { i.Fast = fast; i.Slow = slow; i.Smooth = smooth; }, fast, slow, smooth); }
+		public NinjaTrader.NinjaScript.Indicators.PsychologicalLine PsychologicalLine(int period) { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.PsychologicalLine>(Input, i => i.Period = period, period); }
+		public NinjaTrader.NinjaScript.Indicators.CurrentDayOHL CurrentDayOHL() { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.CurrentDayOHL>(Input, i => {}); }
+		public NinjaTrader.NinjaScript.Indicators.PriorDayOHLC PriorDayOHLC() { return CacheIndicator<NinjaTrader.NinjaScript.Indicators.PriorDayOHLC>(Input, i => {}); }
 	}
 }

@@ -138,4 +138,15 @@ namespace NinjaTrader.NinjaScript.Indicators
 	}
 }
 
+namespace NinjaTrader.NinjaScript.Strategies
+{
+	public partial class Strategy
+	{
+		public Indicators.VWAP81978 VWAP81978()
+		{
+			return CacheIndicator<Indicators.VWAP81978>(Input, indicator => {});
+		}
+	}
+}
+
 #endregion

@@ -99,3 +99,18 @@ namespace NinjaTrader.NinjaScript.Indicators.SniperIndicators
 		#endregion
 	}
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Strategies
+{
+	public partial class Strategy
+	{
+		public Indicators.SniperIndicators.SniperExplosion SniperExplosion(int fastma, int slowma)
+		{
+			return CacheIndicator<Indicators.SniperIndicators.SniperExplosion>(Input, indicator => { indicator.Fastma = fastma; indicator.Slowma = slowma; }, fastma, slowma);
+		}
+	}
+}
+
+#endregion

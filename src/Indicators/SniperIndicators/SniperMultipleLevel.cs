@@ -503,3 +503,22 @@ namespace NinjaTrader.NinjaScript.Indicators.SniperIndicators
 		}
     }
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Strategies
+{
+	public partial class Strategy
+	{
+		public Indicators.SniperIndicators.SniperMultipleLevel SniperMultipleLevel(System.Windows.Media.Brush premarketRegionColor, int premarketRegionOpacity, System.Windows.Media.Brush initialBalanceRegionColor, int initialBalanceRegionOpacity)
+		{
+			return CacheIndicator<Indicators.SniperIndicators.SniperMultipleLevel>(Input, indicator =>
+			{
+				indicator.PremarketRegionColor = premarketRegionColor; indicator.PremarketRegionOpacity = premarketRegionOpacity;
+				indicator.InitialBalanceRegionColor = initialBalanceRegionColor; indicator.InitialBalanceRegionOpacity = initialBalanceRegionOpacity;
+			}, premarketRegionColor, premarketRegionOpacity, initialBalanceRegionColor, initialBalanceRegionOpacity);
+		}
+	}
+}
+
+#endregion

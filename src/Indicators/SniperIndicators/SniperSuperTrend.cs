@@ -242,3 +242,22 @@ namespace NinjaTrader.NinjaScript.Indicators.SniperIndicators
 		#endregion
 	}
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Strategies
+{
+	public partial class Strategy
+	{
+		public Indicators.SniperIndicators.SniperSuperTrend SniperSuperTrend(System.Windows.Media.Brush fiveTenLong, System.Windows.Media.Brush fiveTenShort, System.Windows.Media.Brush currentRainbowShort, System.Windows.Media.Brush currentRainbowLong, System.Windows.Media.Brush allThreeLong, System.Windows.Media.Brush allThreeShort)
+		{
+			return CacheIndicator<Indicators.SniperIndicators.SniperSuperTrend>(Input, indicator =>
+			{
+				indicator.FiveTenLong = fiveTenLong; indicator.FiveTenShort = fiveTenShort; indicator.CurrentRainbowShort = currentRainbowShort;
+				indicator.CurrentRainbowLong = currentRainbowLong; indicator.AllThreeLong = allThreeLong; indicator.AllThreeShort = allThreeShort;
+			}, fiveTenLong, fiveTenShort, currentRainbowShort, currentRainbowLong, allThreeLong, allThreeShort);
+		}
+	}
+}
+
+#endregion

@@ -417,3 +417,24 @@ AddPlot(new Stroke(Brushes.Blue, 1), PlotStyle.Dot, "CloudColor");
 		#endregion
 	}
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Strategies
+{
+	public partial class Strategy
+	{
+		public Indicators.SniperIndicators.SniperTrend SniperTrend(int wMAHighValue, int wMALowValue, System.Windows.Media.Brush dotColorBarandCloud, System.Windows.Media.Brush dotColorBarOnly, bool useHTF1, bool useHTF2, bool useHTF3, bool useHTF4, int x2Trend, int x2BrickSize, int x3Trend, int x3BrickSize, int x4Trend, int x4BrickSize, int x5Trend, int x5BrickSize)
+		{
+			return CacheIndicator<Indicators.SniperIndicators.SniperTrend>(Input, indicator =>
+			{
+				indicator.WMAHighValue = wMAHighValue; indicator.WMALowValue = wMALowValue; indicator.DotColorBarandCloud = dotColorBarandCloud; indicator.DotColorBarOnly = dotColorBarOnly;
+				indicator.UseHTF1 = useHTF1; indicator.UseHTF2 = useHTF2; indicator.UseHTF3 = useHTF3; indicator.UseHTF4 = useHTF4;
+				indicator.x2Trend = x2Trend; indicator.x2BrickSize = x2BrickSize; indicator.x3Trend = x3Trend; indicator.x3BrickSize = x3BrickSize;
+				indicator.x4Trend = x4Trend; indicator.x4BrickSize = x4BrickSize; indicator.x5Trend = x5Trend; indicator.x5BrickSize = x5BrickSize;
+			}, wMAHighValue, wMALowValue, dotColorBarandCloud, dotColorBarOnly, useHTF1, useHTF2, useHTF3, useHTF4, x2Trend, x2BrickSize, x3Trend, x3BrickSize, x4Trend, x4BrickSize, x5Trend, x5BrickSize);
+		}
+	}
+}
+
+#endregion

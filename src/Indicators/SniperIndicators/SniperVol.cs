@@ -191,18 +191,13 @@ namespace NinjaTrader.NinjaScript.Indicators.SniperIndicators
 
 #region NinjaScript generated code. Neither change nor remove.
 
-namespace NinjaTrader.NinjaScript.Indicators
+namespace NinjaTrader.NinjaScript.Strategies
 {
-	public partial class Indicator
+	public partial class Strategy
 	{
-		public SniperIndicators.SniperVol SniperVol(int volumeEmaPeriod, double strongVolume, double lowVolume, double narrowRange, double closePlacement, double wideRange, double wideRangeVolume, bool paintSignalBars, bool showSignalBackground, System.Windows.Media.Brush signalBackground, bool colorVolumePlot, int volumePlotWidth)
+		public Indicators.SniperIndicators.SniperVol SniperVol(int volumeEmaPeriod, double strongVolume, double lowVolume, double narrowRange, double closePlacement, double wideRange, double wideRangeVolume, bool paintSignalBars, bool showSignalBackground, System.Windows.Media.Brush signalBackground, bool colorVolumePlot, int volumePlotWidth)
 		{
-			return SniperVol(Input, volumeEmaPeriod, strongVolume, lowVolume, narrowRange, closePlacement, wideRange, wideRangeVolume, paintSignalBars, showSignalBackground, signalBackground, colorVolumePlot, volumePlotWidth);
-		}
-
-		public SniperIndicators.SniperVol SniperVol(ISeries<double> input, int volumeEmaPeriod, double strongVolume, double lowVolume, double narrowRange, double closePlacement, double wideRange, double wideRangeVolume, bool paintSignalBars, bool showSignalBackground, System.Windows.Media.Brush signalBackground, bool colorVolumePlot, int volumePlotWidth)
-		{
-			return CacheIndicator<SniperIndicators.SniperVol>(input, indicator =>
+			return CacheIndicator<Indicators.SniperIndicators.SniperVol>(Input, indicator =>
 			{
 				indicator.VolumeEmaPeriod = volumeEmaPeriod; indicator.StrongVolume = strongVolume; indicator.LowVolume = lowVolume; indicator.NarrowRange = narrowRange;
 				indicator.ClosePlacement = closePlacement; indicator.WideRange = wideRange; indicator.WideRangeVolume = wideRangeVolume; indicator.PaintSignalBars = paintSignalBars;

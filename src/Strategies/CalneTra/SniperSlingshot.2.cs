@@ -199,7 +199,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 
 			myLogoButton = new Button{ Name = "MyLogoButton", Content = "", Foreground = Brushes.White, Background = Brushes.Green };
 			string LogoFilePath = NinjaTrader.Core.Globals.UserDataDir + @"templates\SniperSlingshot\SniperSlingshotLogo.png";
-			ImageBrush LogoImage = new ImageBrush();
+			System.Windows.Media.ImageBrush LogoImage = new System.Windows.Media.ImageBrush();
 			// The logo is loaded from the user data templates folder. If the file is missing,
 			// BitmapImage raises an error during control creation.
 			LogoImage.ImageSource = new BitmapImage(new Uri(LogoFilePath));

@@ -54,12 +54,13 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
           
             }
             // HTF2 to HTF4 hold a three-state bar colour (1, -1 or 0) that is recomputed on each
-            // of their own bars. HTF1 only moves between 1 and -1 and otherwise keeps its value.
+            // of their own bars from that series' own last two candles, as in SniperTrend. HTF1
+            // only moves between 1 and -1 and otherwise keeps its value.
             if (BarsInProgress == 2)
             {
-                if(Closes[2][0] > Opens[1][0] && Closes[2][1] > Opens[2][1])
+                if(Closes[2][0] > Opens[2][0] && Closes[2][1] > Opens[2][1])
                     HTF2BarColor = 1;
-                else if (Closes[2][0] < Opens[1][0] && Closes[2][1] < Opens[2][1])
+                else if (Closes[2][0] < Opens[2][0] && Closes[2][1] < Opens[2][1])
                     HTF2BarColor = -1;
                 else
                     HTF2BarColor = 0;
@@ -71,9 +72,9 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
             }
             if (BarsInProgress == 3)
             {
-                if(Closes[3][0] > Opens[1][0] && Closes[3][1] > Opens[3][1])
+                if(Closes[3][0] > Opens[3][0] && Closes[3][1] > Opens[3][1])
                     HTF3BarColor = 1;
-                else if (Closes[3][0] < Opens[1][0] && Closes[3][1] < Opens[3][1])
+                else if (Closes[3][0] < Opens[3][0] && Closes[3][1] < Opens[3][1])
                     HTF3BarColor = -1;
                 else
                     HTF3BarColor = 0;
@@ -85,9 +86,9 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
             }
             if (BarsInProgress == 4){
                 
-                if(Closes[4][0] > Opens[1][0] && Closes[4][1] > Opens[4][1])
+                if(Closes[4][0] > Opens[4][0] && Closes[4][1] > Opens[4][1])
                     HTF4BarColor = 1;
-                else if (Closes[4][0] < Opens[1][0] && Closes[4][1] < Opens[4][1])
+                else if (Closes[4][0] < Opens[4][0] && Closes[4][1] < Opens[4][1])
                     HTF4BarColor = -1;
                 else
                     HTF4BarColor = 0;

@@ -22,7 +22,6 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 	
 		//---------Settings-----------//
 		
-		private int ExplosionMaxTradesperLeg { get; set; }
 			
 		//---------Settings-----------//		
 		
