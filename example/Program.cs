@@ -63,7 +63,7 @@ public static class Program
 		}
 		try
 		{
-			host.Add(script, ParsePeriod(Option(options, "period", "Minute 1")), s => { foreach (KeyValuePair<string, string> setting in settings) Apply(s, setting.Key, setting.Value); });
+			host.Add(script, ParsePeriod(Option(options, "period", "Minute 1")), s => { foreach (KeyValuePair<string, string> setting in settings) Apply(s, setting.Key, setting.Value); }, NinjaTrader.Gui.Chart.Chart.Create());
 			host.Run();
 			foreach (NinjaTrader.NinjaScript.DrawingTools.DrawingTool drawing in script.DrawObjects)
 				Console.WriteLine("Drawing " + drawing.Tag + " " + drawing.GetType().Name);

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using NinjaTrader.Cbi;
 using NinjaTrader.Data;
+using NinjaTrader.Gui.Chart;
 
 namespace NinjaTrader.Data
 {
@@ -103,17 +104,23 @@ namespace NinjaTrader.NinjaScript
 		}
 
 		/// <summary>Starts a script on a chart of the given bars period: the licence check, then its states up to Historical.</summary>
-		public void Add(NinjaScriptBase script, BarsPeriod period, Action<NinjaScriptBase> settings = null)
+		/// <remarks>With a chart window, the script is put on the chart of its selected tab and rendered after each primary bar.</remarks>
+		public void Add(NinjaScriptBase script, BarsPeriod period, Action<NinjaScriptBase> settings = null, Chart chart = null)
 		{
+			if (chart != null)
+			{
+				script.ChartControl = ((ChartTab)((System.Windows.Controls.TabItem)chart.MainTabControl.SelectedItem).Content).ChartControl;
+				script.ChartPanel = script.ChartControl.ChartPanels[0];
+			}
 			Start(script, GetBars(period), null, settings);
 			topLevel.Add(script);
 		}
 
 		/// <summary>Runs a script past the licence check; visible to the tests alone.</summary>
-		internal void AddPastLicenceCheck(NinjaScriptBase script, BarsPeriod period, Action<NinjaScriptBase> settings = null)
+		internal void AddPastLicenceCheck(NinjaScriptBase script, BarsPeriod period, Action<NinjaScriptBase> settings = null, Chart chart = null)
 		{
 			pastLicenceCheck = true;
-			Add(script, period, settings);
+			Add(script, period, settings, chart);
 		}
 
 		internal void Start(NinjaScriptBase script, Bars primary, ISeries<double> input, Action<NinjaScriptBase> settings)
@@ -179,6 +186,7 @@ namespace NinjaTrader.NinjaScript
 					if (script.BarsArray[0] == next)
 					{
 						script.AfterPrimaryBar();
+						script.Render();
 						if (PrimaryBarClosed != null)
 							PrimaryBarClosed(script);
 					}

@@ -191,6 +191,13 @@ namespace NinjaTrader.NinjaScript
 
 		protected virtual void OnRender(ChartControl chartControl, ChartScale chartScale) {}
 
+		/// <summary>The chart's render pass, which the host runs after each primary bar while the script is on a chart.</summary>
+		internal void Render()
+		{
+			if (ChartControl != null && State != State.Terminated)
+				OnRender(ChartControl, new ChartScale());
+		}
+
 		internal virtual void AfterPrimaryBar() {}
 
 		protected void VendorLicense(string vendor, string product, string url, string email)

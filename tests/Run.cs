@@ -41,12 +41,12 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		/// <summary>Runs the script past the licence check and calls onBar after each of its primary bars.</summary>
-		public static T Script<T>(T script, IList<Tick> ticks, BarsPeriod period, Action<T> settings = null, Action<T> onBar = null, TextWriter output = null) where T : NinjaScriptBase
+		public static T Script<T>(T script, IList<Tick> ticks, BarsPeriod period, Action<T> settings = null, Action<T> onBar = null, TextWriter output = null, NinjaTrader.Gui.Chart.Chart chart = null) where T : NinjaScriptBase
 		{
 			Host host = NewHost(ticks, output);
 			if (onBar != null)
 				host.PrimaryBarClosed += s => { if (s == script) onBar(script); };
-			host.AddPastLicenceCheck(script, period, s => { if (settings != null) settings((T)s); });
+			host.AddPastLicenceCheck(script, period, s => { if (settings != null) settings((T)s); }, chart);
 			host.Run();
 			return script;
 		}
