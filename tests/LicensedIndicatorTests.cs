@@ -142,5 +142,19 @@ namespace NinjaTrader.Custom.Tests
 			Assert.Equal(6010, firstHourMid.StartY);
 			Assert.Equal(4, levels.DrawObjects.Count(d => d.Tag.Contains(Run.Day.ToString("d"))));
 		}
+
+		[Fact]
+		public void SuperTrend_ranks_ribbon_agreement_of_the_chart_and_the_5_and_10_minute_bars()
+		{
+			double[] prices = Run.Line(6000, 0.5, 300).Concat(Run.Line(6150, -0.5, 900)).ToArray();
+			List<double[]> rows = new List<double[]>();
+			SniperSuperTrend trend = Run.Script(new SniperSuperTrend(), Run.Minutes(Run.Day.AddHours(2), prices), Run.Minute(1), null,
+				s => rows.Add(new[] { s.BarColor.IsValidDataPoint(0) ? s.BarColor[0] : 0, s.BarColor2.IsValidDataPoint(0) ? s.BarColor2[0] : 0, s.PlotBrushes[0][0] == s.AllThreeLong ? 1 : 0 }));
+
+			Assert.All(rows.Take(209), r => Assert.Equal(new double[] { 0, 0 }, r.Take(2)));
+			Assert.Equal(new double[] { 102, 0, 1 }, rows[290]);
+			Assert.Contains(rows.Skip(300), r => r[0] == 101 && r[1] == -100);
+			Assert.Equal(-102, rows.Last()[1]);
+		}
 	}
 }
