@@ -263,6 +263,17 @@ namespace NinjaTrader.NinjaScript
 			return order;
 		}
 
+		/// <summary>The user's drag of a working order on the chart: a stop order gets the price as its stop, a limit order as its limit.</summary>
+		internal void MoveByUser(Order order, double price)
+		{
+			if (!working.Contains(order))
+				return;
+			if (order.OrderType == OrderType.StopMarket)
+				Move(order, order.LimitPrice, price, order.Quantity);
+			else if (order.OrderType == OrderType.Limit)
+				Move(order, price, order.StopPrice, order.Quantity);
+		}
+
 		/// <summary>A sell stop must be under the last trade, a buy stop over it.</summary>
 		private bool WrongSide(Order order)
 		{

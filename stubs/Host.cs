@@ -196,6 +196,13 @@ namespace NinjaTrader.NinjaScript
 			}
 		}
 
+		/// <summary>Moves a working order to the price, as the chart does when the user drags it: its stop for a stop order, its limit for a limit order; the owner gets OnOrderUpdate.</summary>
+		public void MoveOrder(Order order, double price)
+		{
+			foreach (StrategyBase strategy in Account.Strategies)
+				strategy.MoveByUser(order, price);
+		}
+
 		internal void Push(NinjaScriptBase script) { readers.Push(script); }
 
 		internal void Pop() { readers.Pop(); }
