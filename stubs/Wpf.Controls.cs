@@ -268,108 +268,12 @@ namespace System.Windows.Controls
 
 	public class RowDefinition
 	{
-		internal Grid Owner;
-
 		public GridLength Height { get; set; } = new GridLength(1, GridUnitType.Star);
 	}
 
 	public class ColumnDefinition
 	{
-		internal Grid Owner;
-
 		public GridLength Width { get; set; } = new GridLength(1, GridUnitType.Star);
-	}
-
-	/// <summary>The rows of a grid; a row belongs to one grid at a time.</summary>
-	public class RowDefinitionCollection : Collection<RowDefinition>
-	{
-		private readonly Grid owner;
-
-		internal RowDefinitionCollection(Grid owner)
-		{
-			this.owner = owner;
-		}
-
-		protected override void InsertItem(int index, RowDefinition item)
-		{
-			Take(item);
-			base.InsertItem(index, item);
-		}
-
-		protected override void SetItem(int index, RowDefinition item)
-		{
-			if (ReferenceEquals(item, this[index]))
-				return;
-			Take(item);
-			this[index].Owner = null;
-			base.SetItem(index, item);
-		}
-
-		protected override void RemoveItem(int index)
-		{
-			this[index].Owner = null;
-			base.RemoveItem(index);
-		}
-
-		protected override void ClearItems()
-		{
-			foreach (RowDefinition item in this)
-				item.Owner = null;
-			base.ClearItems();
-		}
-
-		private void Take(RowDefinition item)
-		{
-			if (item.Owner != null)
-				throw new ArgumentException("'RowDefinition' object already belongs to another 'Grid' and cannot be added.");
-			item.Owner = owner;
-		}
-	}
-
-	/// <summary>The columns of a grid; a column belongs to one grid at a time.</summary>
-	public class ColumnDefinitionCollection : Collection<ColumnDefinition>
-	{
-		private readonly Grid owner;
-
-		internal ColumnDefinitionCollection(Grid owner)
-		{
-			this.owner = owner;
-		}
-
-		protected override void InsertItem(int index, ColumnDefinition item)
-		{
-			Take(item);
-			base.InsertItem(index, item);
-		}
-
-		protected override void SetItem(int index, ColumnDefinition item)
-		{
-			if (ReferenceEquals(item, this[index]))
-				return;
-			Take(item);
-			this[index].Owner = null;
-			base.SetItem(index, item);
-		}
-
-		protected override void RemoveItem(int index)
-		{
-			this[index].Owner = null;
-			base.RemoveItem(index);
-		}
-
-		protected override void ClearItems()
-		{
-			foreach (ColumnDefinition item in this)
-				item.Owner = null;
-			base.ClearItems();
-		}
-
-		private void Take(ColumnDefinition item)
-		{
-			if (item.Owner != null)
-				throw new ArgumentException("'ColumnDefinition' object already belongs to another 'Grid' and cannot be added.");
-			item.Owner = owner;
-		}
 	}
 
 	/// <summary>A grid: its rows, columns and children, and the cell each child is set to (nothing is laid out).</summary>
@@ -378,46 +282,34 @@ namespace System.Windows.Controls
 		public Grid()
 		{
 			Children = new UIElementCollection(this);
-			RowDefinitions = new RowDefinitionCollection(this);
-			ColumnDefinitions = new ColumnDefinitionCollection(this);
+			RowDefinitions = new Collection<RowDefinition>();
+			ColumnDefinitions = new Collection<ColumnDefinition>();
 		}
 
 		public UIElementCollection Children { get; private set; }
 
-		public RowDefinitionCollection RowDefinitions { get; private set; }
+		public Collection<RowDefinition> RowDefinitions { get; private set; }
 
-		public ColumnDefinitionCollection ColumnDefinitions { get; private set; }
+		public Collection<ColumnDefinition> ColumnDefinitions { get; private set; }
 
 		public static void SetRow(UIElement element, int value)
 		{
-			Target(element).GridRow = Check(value, 0, "Row");
+			element.GridRow = value;
 		}
 
 		public static void SetColumn(UIElement element, int value)
 		{
-			Target(element).GridColumn = Check(value, 0, "Column");
+			element.GridColumn = value;
 		}
 
 		public static void SetRowSpan(UIElement element, int value)
 		{
-			Target(element).GridRowSpan = Check(value, 1, "RowSpan");
+			element.GridRowSpan = value;
 		}
 
 		public static void SetColumnSpan(UIElement element, int value)
 		{
-			Target(element).GridColumnSpan = Check(value, 1, "ColumnSpan");
-		}
-
-		private static UIElement Target(UIElement element)
-		{
-			return element;
-		}
-
-		private static int Check(int value, int minimum, string property)
-		{
-			if (value < minimum)
-				throw new ArgumentException("'" + value + "' is not a valid value for property '" + property + "'.");
-			return value;
+			element.GridColumnSpan = value;
 		}
 
 		internal override IEnumerable<object> LogicalChildren()

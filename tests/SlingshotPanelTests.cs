@@ -79,7 +79,7 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
-		public void PanelIsBuiltInHistoricalFollowsItsTabAndGoesAtTerminated()
+		public void Panel_is_built_in_Historical_follows_its_tab_and_goes_at_Terminated()
 		{
 			Panel p = new Panel();
 			Assert.Equal(new[] { "OFF", "Close", "Auto", "Manual", "Long", "Short", "Explosion entry", "News ON", "Band Crossover", "EMA Crossover", "M/E", "S&R", "Breakeven", "Auto Trail", "Runner" },
@@ -112,7 +112,7 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
-		public void EachButtonCyclesItsState()
+		public void Each_button_cycles_its_state()
 		{
 			Panel p = new Panel(s => s.AutoCEnabled = false);
 			Cycle(p, "OFF", "StopTrading", false, true);
@@ -146,7 +146,7 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
-		public void RenderShowsOffWhenStoppedGreysMEAndColoursThePosition()
+		public void Render_shows_OFF_when_stopped_greys_ME_and_colours_the_position()
 		{
 			Panel p = new Panel();
 			p.Click("M/E").Click(Armed);
@@ -174,7 +174,7 @@ namespace NinjaTrader.Custom.Tests
 		[InlineData(true, "Auto", "OBOSbEnabled,VolatilityCrusherBEnabled")]
 		[InlineData(false, "Auto", "")]
 		[InlineData(false, "Auto,Auto (A)", "VolatilityOB,ExtendedWMEnabled")]
-		public void AutoAAndBTakeTheirRuleGroupsInRealtime(bool allGroups, string clicks, string dots)
+		public void Auto_A_and_B_take_their_rule_groups_in_realtime(bool allGroups, string clicks, string dots)
 		{
 			Panel p = new Panel(s => { if (allGroups) Slingshot.AllRuleGroups(s); });
 			p.Click(clicks.Split(',')).Click(Armed).Play();
@@ -187,7 +187,7 @@ namespace NinjaTrader.Custom.Tests
 		[Theory]
 		[InlineData(false, "LE1,SE1")]
 		[InlineData(true, "LE1,LE3,SE1,SE3")]
-		public void AutoCEntersOnTheSecondBarOfANewColourWithTheRunnerWhenOn(bool runner, string entries)
+		public void Auto_C_enters_on_the_second_bar_of_a_new_colour_with_the_runner_when_on(bool runner, string entries)
 		{
 			Panel p = new Panel(s => s.SecondBarEntry = true);
 			p.S.OrderUpdated += o =>
@@ -207,7 +207,7 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
-		public void ManualEntersAtOnceThenWaitsTwoWallClockSeconds()
+		public void Manual_enters_at_once_then_waits_two_wall_clock_seconds()
 		{
 			Panel p = new Panel();
 			p.Click("Manual").Click(Armed).Play();
@@ -224,7 +224,7 @@ namespace NinjaTrader.Custom.Tests
 		[Theory]
 		[InlineData("M/E", true)]
 		[InlineData("M/E,Manual E/C", false)]
-		public void MEEntersOnceAndExitsOnItsCross(string clicks, bool ema)
+		public void ME_enters_once_and_exits_on_its_cross(string clicks, bool ema)
 		{
 			Panel p = new Panel();
 			bool crossed = false;
@@ -246,7 +246,7 @@ namespace NinjaTrader.Custom.Tests
 		[InlineData("Band Crossover", true)]
 		[InlineData("EMA Crossover", false)]
 		[InlineData("EMA Crossover", true)]
-		public void CrossoverEntriesReverseAndGrowUnderSR(string mode, bool stopAndReverse)
+		public void Crossover_entries_reverse_and_grow_under_SR(string mode, bool stopAndReverse)
 		{
 			Panel p = new Panel();
 			p.Click(mode).Click(Armed);
@@ -262,7 +262,7 @@ namespace NinjaTrader.Custom.Tests
 		[InlineData(0, 0, 0)]
 		[InlineData(1, 20, int.MaxValue)]
 		[InlineData(2, 1, int.MaxValue)]
-		public void TrailsMoveTheStop(int trail, int least, int most)
+		public void Trails_move_the_stop(int trail, int least, int most)
 		{
 			Panel p = new Panel(s => s.EnableBreakevenon1stTarget = false);
 			p.Click("Auto", "Auto (A)", "Auto (B)").Click(Armed);
@@ -290,7 +290,7 @@ namespace NinjaTrader.Custom.Tests
 		[InlineData("Auto,Auto (A),Auto (B)", "Auto (C)")]
 		[InlineData("EMA Crossover", "ON")]
 		[InlineData("EMA Crossover", "Long,Short")]
-		public void SwitchingAModeOffStopsItsEntries(string on, string off)
+		public void Switching_a_mode_off_stops_its_entries(string on, string off)
 		{
 			Panel p = new Panel();
 			int before = -1;
@@ -303,7 +303,7 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
-		public void CloseExitsTheOpenPosition()
+		public void Close_exits_the_open_position()
 		{
 			Panel p = new Panel();
 			p.Click("EMA Crossover").Click(Armed);
