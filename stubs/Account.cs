@@ -1,5 +1,6 @@
 // Stand-in for the platform's trading account: one simulated account a run, whose figures come from
-// the strategies running on it and the simulated broker; no real account is reached.
+// what the strategies running on it executed in realtime (historical trades are virtual); no real
+// account is reached.
 using System.Collections.Generic;
 using System.Linq;
 using NinjaTrader.Cbi;
@@ -16,12 +17,12 @@ namespace NinjaTrader.Cbi
 		/// <summary>Every strategy running on this account.</summary>
 		public List<StrategyBase> Strategies { get; private set; }
 
-		/// <summary>Realized: the closed trades of all its strategies; unrealized: their open positions at the last price.</summary>
+		/// <summary>Realized: the closed trades of all its strategies entered in realtime; unrealized: their open realtime entries at the last price.</summary>
 		public double Get(AccountItem accountItem, Currency currency)
 		{
 			if (accountItem == AccountItem.RealizedProfitLoss)
-				return Strategies.Sum(s => s.SystemPerformance.AllTrades.TradesPerformance.Currency.CumProfit);
-			return Strategies.Sum(s => s.Position.GetUnrealizedProfitLoss(PerformanceUnit.Currency, s.GetCurrentBid()));
+				return Strategies.Sum(s => s.SystemPerformance.AllTrades.Trades.Where(t => t.Entry.IsRealtime).Sum(t => t.ProfitCurrency));
+			return Strategies.Sum(s => s.RealtimeUnrealizedProfitLoss());
 		}
 
 		/// <summary>Tells every strategy on the account its unrealized figure, as the platform does when it changes.</summary>
@@ -47,9 +48,15 @@ namespace NinjaTrader.NinjaScript
 			OnAccountItemUpdate(account, accountItem, value);
 		}
 
+		/// <summary>The open entries executed in realtime, at the last price.</summary>
+		internal double RealtimeUnrealizedProfitLoss()
+		{
+			return open.Where(e => e.Execution.IsRealtime).Sum(e => (e.IsLong ? 1 : -1) * (GetCurrentBid() - e.Execution.Price) * e.Remaining * Instrument.MasterInstrument.PointValue);
+		}
+
 		internal override void AfterPrimaryBar()
 		{
-			if (Position.MarketPosition != MarketPosition.Flat)
+			if (State == State.Realtime && Position.MarketPosition != MarketPosition.Flat)
 				Account.RaiseUnrealizedProfitLoss();
 		}
 	}

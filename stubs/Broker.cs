@@ -1,7 +1,7 @@
 // Stand-in for the platform's simulated broker and its order, execution, position and trade types
 // (NinjaTrader.Cbi, SystemPerformance). It fills a strategy's orders on the host's tick stream: a
-// market order at the next tick, a limit order at its price when a tick trades at or through it, a
-// stop-market order at the tick that reaches its stop. No real account or broker is used.
+// market order at the next tick, a limit order at its price or better when a tick trades at or through
+// it, a stop-market order at the tick that reaches its stop. No real account or broker is used.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -81,6 +81,7 @@ namespace NinjaTrader.Cbi
 	public class Execution
 	{
 		internal string ExecutionId;
+		internal bool IsRealtime;
 
 		public string Name { get { return Order.Name; } }
 		public Order Order { get; internal set; }
@@ -323,8 +324,9 @@ namespace NinjaTrader.NinjaScript
 				bool reached = order.OrderType == OrderType.Market
 					|| (order.OrderType == OrderType.Limit && (order.IsLong ? tick.Price <= order.LimitPrice : tick.Price >= order.LimitPrice))
 					|| (order.OrderType == OrderType.StopMarket && (order.IsLong ? tick.Price >= order.StopPrice : tick.Price <= order.StopPrice));
+				// A limit fills at its price or better: one placed through the market, at the tick's price.
 				if (reached)
-					Fill(order, order.OrderType == OrderType.Limit ? order.LimitPrice : tick.Price);
+					Fill(order, order.OrderType != OrderType.Limit ? tick.Price : order.IsLong ? Math.Min(order.LimitPrice, tick.Price) : Math.Max(order.LimitPrice, tick.Price));
 			}
 		}
 
@@ -353,7 +355,7 @@ namespace NinjaTrader.NinjaScript
 			working.Remove(order);
 			order.Filled = quantity;
 			order.AverageFillPrice = price;
-			Execution execution = new Execution { ExecutionId = (++executionIds).ToString(CultureInfo.InvariantCulture), Order = order, Price = price, Quantity = quantity, MarketPosition = order.IsLong ? MarketPosition.Long : MarketPosition.Short, Time = lastTime };
+			Execution execution = new Execution { ExecutionId = (++executionIds).ToString(CultureInfo.InvariantCulture), Order = order, Price = price, Quantity = quantity, MarketPosition = order.IsLong ? MarketPosition.Long : MarketPosition.Short, Time = lastTime, IsRealtime = State == State.Realtime };
 			OpenEntry entered = null;
 			List<Trade> closed = new List<Trade>();
 			if (order.IsEntry)
@@ -387,7 +389,8 @@ namespace NinjaTrader.NinjaScript
 				if (TradeClosed != null)
 					TradeClosed(trade);
 			OnExecutionUpdate(execution, execution.ExecutionId, price, quantity, execution.MarketPosition, order.OrderId, execution.Time);
-			Account.RaiseUnrealizedProfitLoss();
+			if (execution.IsRealtime)
+				Account.RaiseUnrealizedProfitLoss();
 
 			if (entered != null)
 			{

@@ -36,12 +36,12 @@ namespace NinjaTrader.Custom.Tests
 			public int Drawn(string tag) { return Strategy.DrawObjects.Count(d => d.Tag.StartsWith(tag)); }
 		}
 
-		private static Backtest Run(Action<SniperSlingshot> settings, Action<SniperSlingshot> onBar = null)
+		private static Backtest Run(Action<SniperSlingshot> settings, Action<SniperSlingshot> onBar = null, int seed = 5)
 		{
 			Backtest run = new Backtest();
 			run.Strategy.OrderUpdated += o => { if (o.OrderState == OrderState.Submitted) run.Orders.Add(new Submitted { Name = o.Name, From = o.FromEntrySignal, Stop = o.StopPrice, Limit = o.LimitPrice, Bid = run.Strategy.GetCurrentBid(), Time = o.Time }); };
 			run.Strategy.TradeClosed += run.Trades.Add;
-			Tests.Run.Script(run.Strategy, Slingshot.Swings(Tuesday, 300), Tests.Run.Renko(2, 4), s => { s.IsBacktesting = true; Slingshot.AllRuleGroups(s); settings(s); }, onBar, run.Output);
+			Tests.Run.Script(run.Strategy, Slingshot.Swings(Tuesday, 300, seed), Tests.Run.Renko(2, 4), s => { s.IsBacktesting = true; Slingshot.AllRuleGroups(s); settings(s); }, onBar, run.Output);
 			return run;
 		}
 
@@ -62,14 +62,14 @@ namespace NinjaTrader.Custom.Tests
 		[Fact]
 		public void Rule_groups_and_explosions_enter_with_the_LE1_and_SE1_stop_and_target()
 		{
-			Backtest run = Run(s => { s.Entry1bStopLoss = 40; s.Entry1bProfitTarget = 12; });
+			Backtest run = Run(s => { s.Entry1bStopLoss = 40; s.Entry1bProfitTarget = 12; }, seed: 12);
 			string[] groups = { "VolatilityCrusherBEnabled", "OBOSbEnabled", "HDEntry", "ExtendedWMEnabled", "Trend Change Entry", "DoubleDivergence", "ExplosionLong", "ExplosionShort" };
 
 			Assert.All(groups, g => Assert.True(run.Drawn(g) > 0, g + " " + string.Join(",", run.Strategy.DrawObjects.Select(d => d.Tag.TrimEnd("0123456789".ToCharArray())).Distinct())));
 			Assert.Contains(new double[] { 48, 16 }, Brackets(run, "LE1"));
 			Assert.Contains(new double[] { 48, 16 }, Brackets(run, "SE1"));
 			Assert.Contains(new double[] { 40, 12 }, Brackets(run, "SE1"));
-			Assert.Contains(new double[] { 3, 1 }, Brackets(run, "LE1"));
+			Assert.Contains(new double[] { 40, 12 }, Brackets(run, "LE1"));
 		}
 
 		[Fact]

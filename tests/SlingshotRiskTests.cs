@@ -33,10 +33,12 @@ namespace NinjaTrader.Custom.Tests
 		/// <summary>Stop-outs by an 8-tick first-entry stop; no emergency exit (off with a zero runner stop).</summary>
 		private static void TightStops(SniperSlingshot s) { s.Entry1StopLoss = 8; Slingshot.Set(s, "Entry3StopLoss", 0); }
 
-		/// <summary>Instances on one account, the first with a 12000 profit limit. Halts: targets moved 100 ticks through the market.</summary>
+		/// <summary>Instances on one account, realtime from a third of the ticks, the first with a 12000 profit limit. Halts: targets moved 100 ticks through the market.</summary>
 		private static List<(int Strategy, bool Stopped, double Figure, string Text)> OnOneAccount(int count, StringWriter output, out SniperSlingshot first)
 		{
-			var host = Run.NewHost(Slingshot.Swings(Start, 300), output);
+			var ticks = Slingshot.Swings(Start, 300);
+			var host = Run.NewHost(ticks, output);
+			host.RealtimeFrom = ticks[ticks.Count / 3].Time;
 			var all = Enumerable.Range(0, count).Select(i => new SniperSlingshot()).ToArray();
 			var halts = new List<(int, bool, double, string)>();
 			for (int i = 0; i < count; i++)
@@ -71,6 +73,25 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
+		public void Historical_trades_leave_the_account_untouched()
+		{
+			var ticks = Slingshot.Swings(Start, 300);
+			var host = Run.NewHost(ticks);
+			host.RealtimeFrom = ticks[ticks.Count / 3].Time;
+			var s = new SniperSlingshot();
+			var atRealtime = new List<object>();
+			host.PrimaryBarClosed += x => { if (host.IsRealtime && atRealtime.Count == 0) atRealtime.AddRange(new object[] { s.SystemPerformance.AllTrades.Count > 0, s.Account.Get(AccountItem.RealizedProfitLoss, Currency.UsDollar), AccountText(s) }); };
+			// A 1-dollar loss limit: any historical loss on the account would halt it before realtime.
+			host.AddPastLicenceCheck(s, Run.Renko(2, 4), x => { s.IsBacktesting = true; Slingshot.AllRuleGroups(s); s.UseMaxAccountLoss = true; s.MaxAccountLoss = 1; });
+			host.Run();
+
+			Assert.Equal(new object[] { true, 0.0 }, atRealtime.Take(2));
+			Assert.NotEqual("ACCOUNT PNL LIMITS HIT", atRealtime[2]);
+			Assert.Equal(s.SystemPerformance.AllTrades.Trades.Where(t => t.Entry.Time >= host.RealtimeFrom).Sum(t => t.ProfitCurrency), s.Account.Get(AccountItem.RealizedProfitLoss, Currency.UsDollar), 6);
+			Assert.NotNull(AccountText(s));
+		}
+
+		[Fact]
 		public void Account_limits_are_exclusive_bounds()
 		{
 			var seen = new List<string>();
@@ -78,14 +99,14 @@ namespace NinjaTrader.Custom.Tests
 			{
 				if (s.CurrentBar != 1)
 					return;
-				foreach (double unrealized in new[] { -2500, -2500.25, 2500, 2500.25 })
+				foreach (double unrealized in new[] { -2500, -2500.25, 2500, 2500.25, 0 })
 				{
 					Slingshot.Set(s, "StopTrading", false);
 					s.AccountItemUpdate(s.Account, AccountItem.UnrealizedProfitLoss, unrealized);
 					seen.Add(AccountText(s) + " " + Read<bool>(s, "StopTrading"));
 				}
 			});
-			Assert.Equal(new[] { "MASTER ACCOUNT PNL $-2500 False", "ACCOUNT PNL LIMITS HIT True", "MASTER ACCOUNT PNL $2500 False", "ACCOUNT PNL LIMITS HIT True" }, seen);
+			Assert.Equal(new[] { "MASTER ACCOUNT PNL $-2500 False", "ACCOUNT PNL LIMITS HIT True", "MASTER ACCOUNT PNL $2500 False", "ACCOUNT PNL LIMITS HIT True", "MASTER ACCOUNT PNL $0 False" }, seen);
 		}
 
 		[Theory]
@@ -110,10 +131,10 @@ namespace NinjaTrader.Custom.Tests
 			Assert.Contains(2, reversals);
 		}
 
-		/// <summary>A first-entry stop-out before the first target reverses at once, each attempt bigger, until the cap.</summary>
+		/// <summary>A first-entry stop-out before the first target reverses at once, each attempt bigger, up to and including the cap.</summary>
 		[Theory]
 		[InlineData(false, 1, 2)] // addition: Entry1Qty + attempt x 2, up to attempt 1
-		[InlineData(true, 2, 3)]  // multiply: Entry1Qty x 3^attempt, the attempt that reaches 2 sends nothing
+		[InlineData(true, 1, 3)]  // multiply: Entry1Qty x 3^attempt, up to attempt 1
 		public void Immediate_reversals_grow_by_attempt_up_to_the_cap(bool multiply, int cap, int step)
 		{
 			var s = new SniperSlingshot();
@@ -133,9 +154,21 @@ namespace NinjaTrader.Custom.Tests
 				x.StopandReverseAdditionMaxAttempts = x.StopandReverseDynamicMaxAttempts = cap;
 			}, stopAndReverse: true);
 			foreach (int[] o in stopOuts)
-				Assert.Equal(multiply ? (o[0] + 1 < cap ? (int)Math.Pow(step, o[0] + 1) : 0) : (o[0] < cap ? 1 + (o[0] + 1) * step : 0), o[1]);
+				Assert.Equal(o[0] < cap ? (multiply ? (int)Math.Pow(step, o[0] + 1) : 1 + (o[0] + 1) * step) : 0, o[1]);
 			Assert.Contains(stopOuts, o => o[1] > 0);
 			Assert.Contains(stopOuts, o => o[1] == 0);
+		}
+
+		[Fact]
+		public void Addition_reversals_grow_the_runner_by_its_own_contracts_to_add()
+		{
+			var s = new SniperSlingshot();
+			var runners = new List<int>();
+			s.OrderUpdated += o => { if (o.OrderState == OrderState.Submitted && o.OrderType == OrderType.Market && o.Name.EndsWith("E3")) runners.Add(o.Quantity); };
+			Backtest(s, x => { TightStops(x); x.StopAndReverseAdditionEnabled = true; x.StopAndReverseContractstoAdd2 = 3; }, x => { if (x.CurrentBar == 0) Slingshot.Set(x, "RunnerTradeEnabled", true); }, stopAndReverse: true);
+			// RunnerTradeQty 1, plus 3 on the first attempt.
+			Assert.Contains(4, runners);
+			Assert.DoesNotContain(2, runners);
 		}
 
 		/// <summary>First-target fills leaving a runner: level, the runner stop's next move (or NaN), 1 if the market is past the level.</summary>

@@ -577,11 +577,9 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 			FirstTargetHit = false;
 
 			if (Entry1bQty != 0) {
-				// In currency mode the values are money amounts per position rather than ticks or
-				// prices, so the 3-tick limit offset does not shift them.
-				SetStopLoss("LE1", CalculationMode.Currency, Convert.ToDouble(Entry1bStopLoss), false);
+				SetStopLoss("LE1", CalculationMode.Ticks, Convert.ToDouble(Entry1bStopLoss), false);
 				
-				SetProfitTarget("LE1", CalculationMode.Currency, Convert.ToDouble(Entry1bProfitTarget), false);
+				SetProfitTarget("LE1", CalculationMode.Ticks, Convert.ToDouble(Entry1bProfitTarget), false);
 
 				
 				StopandReverseAdditionAttempts = 0;				

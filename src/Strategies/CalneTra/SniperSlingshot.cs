@@ -536,7 +536,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 							myText = "MASTER ACCOUNT PNL $";
 							// The three branches cover positive, negative and zero. "#.##" prints
 							// nothing before the point for values under one, so 0.5 shows as ".5",
-							// and an exact zero gets its own "$0" text.
+							// and an exact zero gets its own "0" text.
 							if (accountPnL > 0)
 							{
 								Draw.TextFixed(this, "AccountPnL", myText + accountPnL.ToString("#.##"), NinjaTrader.NinjaScript.DrawingTools.TextPosition.BottomLeft, Brushes.Lime, myFont, Brushes.Transparent, Brushes.Transparent, 100);
@@ -547,7 +547,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 							}
 							if (accountPnL == 0)
 							{
-								Draw.TextFixed(this, "AccountPnL", myText + "$0", NinjaTrader.NinjaScript.DrawingTools.TextPosition.BottomLeft, Brushes.GhostWhite, myFont, Brushes.Transparent, Brushes.Transparent, 100);
+								Draw.TextFixed(this, "AccountPnL", myText + "0", NinjaTrader.NinjaScript.DrawingTools.TextPosition.BottomLeft, Brushes.GhostWhite, myFont, Brushes.Transparent, Brushes.Transparent, 100);
 							}
 						}
 					}

@@ -588,15 +588,15 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
                 SetStopLoss("SE1", CalculationMode.Price, GetCurrentAsk() + (Entry1StopLoss * TickSize), false);
                 SetProfitTarget("SE1", CalculationMode.Price, GetCurrentAsk() - (Entry1ProfitTarget * TickSize), false);
                 // The size grows linearly with attempts. With Entry1Qty 2, 2 attempts and
-                // StopAndReverseContractstoAdd1 of 1, 4 contracts are sent. The runner adds one
-                // contract per attempt.
+                // StopAndReverseContractstoAdd1 of 1, 4 contracts are sent. The runner adds
+                // StopAndReverseContractstoAdd2 contracts per attempt.
                 EnterShort(5, Entry1Qty + (StopandReverseAdditionAttempts * StopAndReverseContractstoAdd1), "SE1");
             }
             if (RunnerTradeEnabled)
             {
                 SetStopLoss("SE3", CalculationMode.Price, GetCurrentAsk() + (Entry3StopLoss * TickSize), false);
                 SetProfitTarget("SE3", CalculationMode.Price, GetCurrentAsk() - (Entry3ProfitTarget * TickSize), false);
-                EnterShort(5, RunnerTradeQty + (StopandReverseAdditionAttempts), "SE3");
+                EnterShort(5, RunnerTradeQty + (StopandReverseAdditionAttempts * StopAndReverseContractstoAdd2), "SE3");
             }
         }
 
@@ -615,7 +615,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
             {
                 SetStopLoss("LE3", CalculationMode.Price, GetCurrentBid() - (Entry3StopLoss * TickSize), false);
                 SetProfitTarget("LE3", CalculationMode.Price, GetCurrentBid() + (Entry3ProfitTarget * TickSize), false);
-                EnterLong(5, RunnerTradeQty + (StopandReverseAdditionAttempts), "LE3");
+                EnterLong(5, RunnerTradeQty + (StopandReverseAdditionAttempts * StopAndReverseContractstoAdd2), "LE3");
             }
         }
 
@@ -630,13 +630,6 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
             var QtyToGo = (int)((Entry1Qty) * Math.Pow(StopandReverseDynamicMultiplier, StopandReverseDynamicAttempts));
             Print("sending" + QtyToGo + "contracts" + StopandReverseDynamicMultiplier + " " + StopandReverseDynamicAttempts);
             OppositebarcloseSRhit = false;
-            // Returns without entering when attempts have reached the maximum. The caller has
-            // already incremented the counter, so the call at which the counter equals the cap
-            // sends nothing.
-            if (StopandReverseDynamicAttempts >= StopandReverseDynamicMaxAttempts)
-            {
-                return;
-            }
 
             if (Entry1Qty != 0)
             {
@@ -659,10 +652,6 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
             var QtyToGo = (int)((Entry1Qty) * Math.Pow(StopandReverseDynamicMultiplier, StopandReverseDynamicAttempts));
             Print("sending" + QtyToGo + "contracts" + StopandReverseDynamicMultiplier + " " + StopandReverseDynamicAttempts);
             OppositebarcloseSRhit = false;
-            if (StopandReverseDynamicAttempts >= StopandReverseDynamicMaxAttempts)
-            {
-                return;
-            }
 
             if (Entry1Qty != 0)
             {
