@@ -3,6 +3,7 @@
 // what the platform would show.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -45,12 +46,25 @@ public static class Program
 			return 2;
 		}
 		List<Tick> ticks;
-		using (StreamReader reader = new StreamReader(positional[1]))
-			ticks = Tick.Parse(reader);
-		Instrument instrument = new Instrument(Option(options, "instrument", "ES 03-27"), double.Parse(Option(options, "tick-size", "0.25"), CultureInfo.InvariantCulture), double.Parse(Option(options, "point-value", "50"), CultureInfo.InvariantCulture));
+		Instrument instrument;
+		BarsPeriod period;
+		DateTime? realtimeFrom = null;
+		try
+		{
+			using (StreamReader reader = new StreamReader(positional[1]))
+				ticks = Tick.Parse(reader);
+			instrument = new Instrument(Option(options, "instrument", "ES 03-27"), double.Parse(Option(options, "tick-size", "0.25"), CultureInfo.InvariantCulture), double.Parse(Option(options, "point-value", "50"), CultureInfo.InvariantCulture));
+			period = ParsePeriod(Option(options, "period", "Minute 1"));
+			if (options.ContainsKey("realtime-from"))
+				realtimeFrom = DateTime.ParseExact(options["realtime-from"], "yyyyMMdd HHmmss", CultureInfo.InvariantCulture);
+		}
+		catch (Exception mistake) when (IsMistake(mistake))
+		{
+			Console.Error.WriteLine(mistake.Message);
+			return 2;
+		}
 		Host host = new Host(ticks, instrument);
-		if (options.ContainsKey("realtime-from"))
-			host.RealtimeFrom = DateTime.ParseExact(options["realtime-from"], "yyyyMMdd HHmmss", CultureInfo.InvariantCulture);
+		host.RealtimeFrom = realtimeFrom;
 		NinjaScriptBase script = (NinjaScriptBase)Activator.CreateInstance(type);
 		StrategyBase strategy = script as StrategyBase;
 		if (strategy == null)
@@ -63,7 +77,7 @@ public static class Program
 		}
 		try
 		{
-			host.Add(script, ParsePeriod(Option(options, "period", "Minute 1")), s => { foreach (KeyValuePair<string, string> setting in settings) Apply(s, setting.Key, setting.Value); }, NinjaTrader.Gui.Chart.Chart.Create());
+			host.Add(script, period, s => { foreach (KeyValuePair<string, string> setting in settings) Apply(s, setting.Key, setting.Value); }, NinjaTrader.Gui.Chart.Chart.Create());
 			host.Run();
 			foreach (NinjaTrader.NinjaScript.DrawingTools.DrawingTool drawing in script.DrawObjects)
 				Console.WriteLine("Drawing " + drawing.Tag + " " + drawing.GetType().Name);
@@ -75,7 +89,23 @@ public static class Program
 			Console.Error.WriteLine(refused.Message);
 			return 1;
 		}
+		catch (SettingException mistake)
+		{
+			Console.Error.WriteLine(mistake.Message);
+			return 2;
+		}
 		return 0;
+	}
+
+	/// <summary>A mistake in the start's arguments: a setting that names no property, or a value it does not take.</summary>
+	private class SettingException : Exception
+	{
+		public SettingException(string message) : base(message) {}
+	}
+
+	private static bool IsMistake(Exception exception)
+	{
+		return exception is IOException || exception is UnauthorizedAccessException || exception is FormatException || exception is OverflowException || exception is ArgumentException || exception is IndexOutOfRangeException;
 	}
 
 	private static string Option(Dictionary<string, string> options, string name, string fallback)
@@ -87,27 +117,39 @@ public static class Program
 	private static BarsPeriod ParsePeriod(string text)
 	{
 		string[] parts = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length != (parts.Length > 0 && parts[0] == "Renko" ? 3 : 2) || !Enum.IsDefined(typeof(BarsPeriodType), parts[0]) && parts[0] != "Renko")
+			throw new FormatException("Unknown bars period \"" + text + "\": use \"Minute N\", \"Tick N\" or \"Renko Value Reversal\".");
 		if (parts[0] == "Renko")
 			return new BarsPeriod { BarsPeriodType = (BarsPeriodType)1596, Value = int.Parse(parts[1]), BaseBarsPeriodValue = int.Parse(parts[2]) };
 		return new BarsPeriod { BarsPeriodType = (BarsPeriodType)Enum.Parse(typeof(BarsPeriodType), parts[0]), Value = int.Parse(parts[1]) };
 	}
 
-	/// <summary>Sets a public property from its text, as the property grid does.</summary>
+	/// <summary>Sets a public property from its text, as the property grid does: a value outside its [Range] is refused.</summary>
 	private static void Apply(NinjaScriptBase script, string name, string text)
 	{
 		PropertyInfo property = script.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
 		if (property == null || !property.CanWrite)
-			throw new ArgumentException("No settable property " + name + " on " + script.GetType().Name + ".");
+			throw new SettingException("No settable property " + name + " on " + script.GetType().Name + ".");
 		Type type = property.PropertyType;
 		object value;
-		if (type == typeof(System.Windows.Media.Brush))
-			value = Serialize.StringToBrush(text);
-		else if (type == typeof(DateTime))
-			value = DateTime.Parse(text, CultureInfo.InvariantCulture);
-		else if (type.IsEnum)
-			value = Enum.Parse(type, text, true);
-		else
-			value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		try
+		{
+			if (type == typeof(System.Windows.Media.Brush))
+				value = Serialize.StringToBrush(text);
+			else if (type == typeof(DateTime))
+				value = DateTime.Parse(text, CultureInfo.InvariantCulture);
+			else if (type.IsEnum)
+				value = Enum.Parse(type, text, true);
+			else
+				value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		}
+		catch (Exception mistake) when (IsMistake(mistake))
+		{
+			throw new SettingException(name + ": \"" + text + "\" is not a " + type.Name + ".");
+		}
+		RangeAttribute range = property.GetCustomAttribute<RangeAttribute>();
+		if (range != null && !range.IsValid(value))
+			throw new SettingException(name + ": " + text + " is outside its range " + range.Minimum + " to " + range.Maximum + ".");
 		property.SetValue(script, value);
 	}
 

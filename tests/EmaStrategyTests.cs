@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using NinjaTrader.Cbi;
 using NinjaTrader.NinjaScript;
@@ -121,6 +122,33 @@ namespace NinjaTrader.Custom.Tests
 			Assert.Contains("Stop loss Filled 6011", stopped.Updates);
 			Assert.Contains("Profit target Cancelled 6030", stopped.Updates);
 			Assert.Equal("Long 1 'buy' 6012 -> 'Stop loss' 6010.75 = -62.50", stopped.SystemPerformance.AllTrades[0].ToString());
+		}
+
+		[Fact]
+		public void A_limit_placed_through_the_market_fills_at_the_tick_price()
+		{
+			// The target, a sell limit at 6000 under the fill at 6012, fills at the next tick's 6014, not at its own price.
+			Bracketed through = RunEma(new Bracketed { Mode = CalculationMode.Price, Stop = 5990, Target = 6000 }, Ticks(6010, 6012, 6014));
+			Assert.Equal("Long 1 'buy' 6012 -> 'Profit target' 6014 = 100.00", through.SystemPerformance.AllTrades[0].ToString());
+		}
+
+		[Fact]
+		public void The_start_refuses_a_setting_outside_its_range_and_exits_2()
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, "20261208 093030;6000;1\n20261208 093130;6001;1\n");
+			TextWriter error = Console.Error;
+			try
+			{
+				Console.SetError(TextWriter.Null);
+				Assert.Equal(2, Program.Main(new[] { "ema", file, "Ema20=0" }));
+				Assert.Equal(0, Program.Main(new[] { "ema", file, "Ema20=1" }));
+			}
+			finally
+			{
+				Console.SetError(error);
+				File.Delete(file);
+			}
 		}
 
 		[Fact]
