@@ -324,9 +324,9 @@ namespace NinjaTrader.NinjaScript
 				bool reached = order.OrderType == OrderType.Market
 					|| (order.OrderType == OrderType.Limit && (order.IsLong ? tick.Price <= order.LimitPrice : tick.Price >= order.LimitPrice))
 					|| (order.OrderType == OrderType.StopMarket && (order.IsLong ? tick.Price >= order.StopPrice : tick.Price <= order.StopPrice));
-				// A limit fills at its price or better: one placed through the market, at the tick's price.
+				// Each order fills at the tick that reaches it: a limit so at its price or better, one placed through the market at the tick's price.
 				if (reached)
-					Fill(order, order.OrderType != OrderType.Limit ? tick.Price : order.IsLong ? Math.Min(order.LimitPrice, tick.Price) : Math.Max(order.LimitPrice, tick.Price));
+					Fill(order, tick.Price);
 			}
 		}
 
