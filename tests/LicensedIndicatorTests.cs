@@ -93,7 +93,7 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
-		public void Trend_HTF1_holds_its_colour_until_five_bars_go_against_its_cloud_while_HTF2_resets_on_a_mixed_candle()
+		public void Trend_HTF1_holds_its_colour_until_five_bars_go_against_its_cloud_while_HTF2_resets_on_a_mixed_candle_and_neutral_or_no_series_gives_no_colour()
 		{
 			List<double[]> htf1 = Trend(s => { s.UseHTF2 = false; s.UseHTF3 = false; s.UseHTF4 = false; });
 			List<double[]> htf2 = Trend(s => { s.UseHTF1 = false; s.UseHTF3 = false; s.UseHTF4 = false; });
@@ -104,7 +104,8 @@ namespace NinjaTrader.Custom.Tests
 			Assert.Equal(2, htf1.First(r => r[0] == firstDown + 4)[5]);
 			Assert.Equal(-1, htf1.First(r => r[0] == firstDown + 4)[4]);
 			Assert.Equal(1, htf2.Last(r => r[2] == firstDown2 - 1)[4]);
-			Assert.Equal(-1, htf2.First(r => r[2] == firstDown2)[4]);
+			Assert.Equal(0, htf2.First(r => r[2] == firstDown2)[4]);
+			Assert.All(Trend(s => { s.UseHTF1 = false; s.UseHTF2 = false; s.UseHTF3 = false; s.UseHTF4 = false; }), r => Assert.Equal(new double[] { 0, 0 }, r.Skip(4)));
 		}
 
 		[Fact]

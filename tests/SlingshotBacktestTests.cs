@@ -86,6 +86,17 @@ namespace NinjaTrader.Custom.Tests
 		}
 
 		[Fact]
+		public void With_no_higher_timeframe_on_the_bar_colour_and_cloud_stay_neutral()
+		{
+			List<double> colours = new List<double>();
+			Run(s => { foreach (string htf in new[] { "UseHTF1", "UseHTF2", "UseHTF3", "UseHTF4" }) Slingshot.Set(s, htf, false); },
+				s => colours.AddRange(new[] { "BarColor", "CloudColor" }.Select(c => ((NinjaTrader.NinjaScript.Series<double>)Slingshot.Get(s, c))[0])));
+
+			Assert.NotEmpty(colours);
+			Assert.All(colours, c => Assert.Equal(0, c));
+		}
+
+		[Fact]
 		public void Two_opposite_bar_closes_force_the_position_out_through_its_target()
 		{
 			Backtest run = Run(s => s.OppositebarcloseSR = true);

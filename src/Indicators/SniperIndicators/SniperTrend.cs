@@ -113,6 +113,7 @@ AddPlot(new Stroke(Brushes.Blue, 1), PlotStyle.Dot, "CloudColor");
 
 			#region Bar and Cloud
 //Bar Green
+			if(UseHTF1 && HTF1BarColor > 0 || UseHTF2 && HTF2BarColor > 0 || UseHTF3 && HTF3BarColor > 0 || UseHTF4 && HTF4BarColor > 0)
 			if(!UseHTF1 || HTF1BarColor >= 0 && UseHTF1)
 				if(!UseHTF2 || HTF2BarColor >= 0 && UseHTF2)
 					if(!UseHTF3 || HTF3BarColor >= 0 && UseHTF3)
@@ -124,6 +125,7 @@ AddPlot(new Stroke(Brushes.Blue, 1), PlotStyle.Dot, "CloudColor");
 						}
 			
 //Bar Red
+			if(UseHTF1 && HTF1BarColor < 0 || UseHTF2 && HTF2BarColor < 0 || UseHTF3 && HTF3BarColor < 0 || UseHTF4 && HTF4BarColor < 0)
 			if(!UseHTF1 || HTF1BarColor <= 0 && UseHTF1)
 				if(!UseHTF2 || HTF2BarColor <= 0 && UseHTF2)
 					if(!UseHTF3 || HTF3BarColor <= 0 && UseHTF3)
@@ -136,6 +138,7 @@ AddPlot(new Stroke(Brushes.Blue, 1), PlotStyle.Dot, "CloudColor");
 			
 			
 //Cloud Green
+			if(UseHTF1 || UseHTF2 || UseHTF3 || UseHTF4)
 			if(!UseHTF1 || HTF1CloudColor == 1 && UseHTF1)
 			if(!UseHTF2 || HTF2CloudColor == 1 && UseHTF2)
 			if(!UseHTF3 || HTF3CloudColor == 1 && UseHTF3)
@@ -148,6 +151,7 @@ AddPlot(new Stroke(Brushes.Blue, 1), PlotStyle.Dot, "CloudColor");
 			}			
 
 //Cloud Red
+			if(UseHTF1 || UseHTF2 || UseHTF3 || UseHTF4)
 			if(!UseHTF1 || HTF1CloudColor == -1 && UseHTF1)
 			if(!UseHTF2 || HTF2CloudColor == -1 && UseHTF2)
 			if(!UseHTF3 || HTF3CloudColor == -1 && UseHTF3)
@@ -197,8 +201,8 @@ AddPlot(new Stroke(Brushes.Blue, 1), PlotStyle.Dot, "CloudColor");
 			if( BarsInProgress == 2) 
 			{
 				// Both the current and the previous candle must agree. One up candle after a down
-				// candle gives 0, which the primary logic treats as neutral and lets pass both
-				// ways.
+				// candle gives 0, which the primary logic treats as neutral: it blocks neither
+				// colour, and alone gives none.
 				if(Closes[2][0] > Opens[2][0]  && Closes[2][1] > Opens[2][1])
 				{
 				

@@ -282,30 +282,32 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 					else
 						IsChoppyZoneShort = true;
 					
-					// With no higher timeframe enabled, both this test and the -1 test below pass,
-					// and the -1 result overwrites the 1. BarColor[0] keeps the last assignment
-					// that matched.
-					if ((!UseHTF1 || (HTF1BarColor >= 0 && UseHTF1)) && (!UseHTF2 || (HTF2BarColor >= 0 && UseHTF2)) &&
+					// A bar colour needs an enabled timeframe leaning its way and none against it;
+					// with none enabled, or all of them neutral, BarColor[0] is not set here.
+					if ((UseHTF1 && HTF1BarColor > 0 || UseHTF2 && HTF2BarColor > 0 || UseHTF3 && HTF3BarColor > 0 || UseHTF4 && HTF4BarColor > 0) &&
+						(!UseHTF1 || (HTF1BarColor >= 0 && UseHTF1)) && (!UseHTF2 || (HTF2BarColor >= 0 && UseHTF2)) &&
 						(!UseHTF3 || (HTF3BarColor >= 0 && UseHTF3)) && (!UseHTF4 || (HTF4BarColor >= 0 && UseHTF4)))
 					{
 						BarColor[0] = 1;
 					}
 					
-					if ((!UseHTF1 || (HTF1BarColor <= 0 && UseHTF1)) && (!UseHTF2 || (HTF2BarColor <= 0 && UseHTF2)) &&
+					if ((UseHTF1 && HTF1BarColor < 0 || UseHTF2 && HTF2BarColor < 0 || UseHTF3 && HTF3BarColor < 0 || UseHTF4 && HTF4BarColor < 0) &&
+						(!UseHTF1 || (HTF1BarColor <= 0 && UseHTF1)) && (!UseHTF2 || (HTF2BarColor <= 0 && UseHTF2)) &&
 						(!UseHTF3 || (HTF3BarColor <= 0 && UseHTF3)) && (!UseHTF4 || (HTF4BarColor <= 0 && UseHTF4)))
 					{
 						BarColor[0] = -1;
 					}
 					
-					// The cloud is set to 2 or -2 only when every enabled timeframe agrees.
-					// Otherwise CloudColor[0] keeps whatever the series already held for this bar.
-					if ((!UseHTF1 || (HTF1CloudColor == 1 && UseHTF1)) && (!UseHTF2 || (HTF2CloudColor == 1 && UseHTF2)) &&
+					// The cloud is set to 2 or -2 only when a timeframe is enabled and every enabled
+					// one agrees. Otherwise CloudColor[0] keeps whatever the series already held for
+					// this bar.
+					if ((UseHTF1 || UseHTF2 || UseHTF3 || UseHTF4) && (!UseHTF1 || (HTF1CloudColor == 1 && UseHTF1)) && (!UseHTF2 || (HTF2CloudColor == 1 && UseHTF2)) &&
 						(!UseHTF3 || (HTF3CloudColor == 1 && UseHTF3)) && (!UseHTF4 || (HTF4CloudColor == 1 && UseHTF4)))
 					{
 						CloudColor[0] = 2;
 					}
 					
-					if ((!UseHTF1 || (HTF1CloudColor == -1 && UseHTF1)) && (!UseHTF2 || (HTF2CloudColor == -1 && UseHTF2)) &&
+					if ((UseHTF1 || UseHTF2 || UseHTF3 || UseHTF4) && (!UseHTF1 || (HTF1CloudColor == -1 && UseHTF1)) && (!UseHTF2 || (HTF2CloudColor == -1 && UseHTF2)) &&
 						(!UseHTF3 || (HTF3CloudColor == -1 && UseHTF3)) && (!UseHTF4 || (HTF4CloudColor == -1 && UseHTF4)))
 					{
 						CloudColor[0] = -2;
