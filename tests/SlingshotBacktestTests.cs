@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Media;
 using NinjaTrader.Cbi;
+using NinjaTrader.Data;
 using NinjaTrader.NinjaScript.DrawingTools;
 using NinjaTrader.NinjaScript.Strategies.CalneTra;
 using Xunit;
@@ -81,8 +82,38 @@ namespace NinjaTrader.Custom.Tests
 
 			Assert.NotEmpty(runners);
 			Assert.Contains(runners, t => t.Exit.Order.Name == "Profit target" && Math.Abs(t.Exit.Price - t.Entry.Price) < 100 * 0.25);
+			Assert.Contains(new double[] { 45, 1500 }, Brackets(run, "LE3"));
 			Assert.NotEmpty(emergency);
 			Assert.All(emergency, o => Assert.Equal(o.Name.EndsWith("Long") ? o.Bid - 1.25 : o.Bid + 1.25, o.Stop));
+		}
+
+		[Fact]
+		public void Each_side_s_rules_read_their_own_side_s_trend_pivots_and_levels()
+		{
+			List<string> seen = new List<string>(), wrong = new List<string>();
+			bool armed = true;
+			Run(s => {}, s =>
+			{
+				List<SniperSlingshot.MyPivot> pivots = (List<SniperSlingshot.MyPivot>)Slingshot.Get(s, "MyPivotList");
+				double barColor = ((NinjaTrader.NinjaScript.Series<double>)Slingshot.Get(s, "BarColor"))[0];
+				int wma = (int)Slingshot.Get(s, "WMAdirection"), direction = (int)Slingshot.Get(s, "direction");
+				Func<string, Brush, bool, bool> dot = (tag, brush, isLong) => s.DrawObjects.Any(d => d.Tag == tag + s.CurrentBar && d.Brush == brush && d.StartY < (s.High[0] + s.Low[0]) / 2 == isLong);
+				Action<string, bool> check = (rule, right) => { seen.Add(rule); if (!right) wrong.Add(rule + " " + s.Time[0]); };
+				if ((bool)Slingshot.Get(s, "OPEntryTrendFilterPassShort"))
+					check("filter", direction == -1 && (wma == -1 || barColor == -1 || s.EMA(8)[0] < s.EMA(13)[0]));
+				if (!armed && (bool)Slingshot.Get(s, "lookingforVolatilityCrusherBEnabledRule2Short"))
+					check("crusher", pivots.Skip(pivots.Count - 2).Any(p => p.PivotBrickHighPrice + 0.75 >= p.CurrentDayH));
+				armed = (bool)Slingshot.Get(s, "lookingforVolatilityCrusherBEnabledRule2Short");
+				if (dot("OBOSbEnabled", Brushes.OrangeRed, false))
+					check("OBOS", s.RSI(20, 3)[1] >= 70);
+				if (dot("VolatilityOB3-", Brushes.Cyan, true))
+					check("OB3", wma == 1 || barColor == 1 || s.SniperSuperTrend(Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green).BarColor[0] > 0);
+				if (dot("VADExtreme", Brushes.MediumVioletRed, false))
+					check("WM", pivots[pivots.Count - 3].PivotBrickHighPrice > pivots[pivots.Count - 1].PivotBrickHighPrice);
+			}, seed: 12);
+
+			Assert.Subset(new HashSet<string> { "OB3", "OBOS", "crusher", "filter" }, new HashSet<string>(seen));
+			Assert.Empty(wrong);
 		}
 
 		[Fact]
@@ -94,6 +125,20 @@ namespace NinjaTrader.Custom.Tests
 
 			Assert.NotEmpty(colours);
 			Assert.All(colours, c => Assert.Equal(0, c));
+		}
+
+		[Fact]
+		public void The_flow_rules_wait_for_a_fifth_pivot_in_a_rise_with_two_pullbacks()
+		{
+			List<Tick> ticks = new List<Tick>();
+			double price = 6000;
+			DateTime time = Tuesday;
+			foreach (int step in Enumerable.Repeat(-1, 80).Concat(Enumerable.Repeat(1, 300)).Concat(Enumerable.Repeat(-1, 8)).Concat(Enumerable.Repeat(1, 30)).Concat(Enumerable.Repeat(-1, 8)).Concat(Enumerable.Repeat(1, 200)))
+				ticks.Add(new Tick { Time = time = time.AddSeconds(10), Price = price += step * 0.25, Volume = 10 });
+			List<int> pivots = new List<int>();
+			Slingshot.Run(ticks, s => { s.IsBacktesting = true; s.ShortWMEnabled = true; }, s => pivots.Add(((List<SniperSlingshot.MyPivot>)Slingshot.Get(s, "MyPivotList")).Count));
+
+			Assert.Equal(4, pivots.Last());
 		}
 
 		[Fact]

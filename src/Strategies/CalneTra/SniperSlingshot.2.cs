@@ -594,8 +594,8 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 
 			if (RunnerTradeEnabled)
             {
-                SetStopLoss("LE3", CalculationMode.Currency, Convert.ToDouble(Entry3StopLoss), false);
-                SetProfitTarget("LE3", CalculationMode.Currency, Convert.ToDouble(Entry3ProfitTarget), false);
+                SetStopLoss("LE3", CalculationMode.Ticks, Convert.ToDouble(Entry3StopLoss), false);
+                SetProfitTarget("LE3", CalculationMode.Ticks, Convert.ToDouble(Entry3ProfitTarget), false);
 
 				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE3 = EnterLongLimit(5, true, Convert.ToInt32(RunnerTradeQty), Close[0] + 3 * TickSize, "LE3");
 				else if (FullAuto != 6 && AutoCEnabled == false)

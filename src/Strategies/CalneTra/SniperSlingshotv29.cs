@@ -503,7 +503,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
                 {
                 	OPEntryTrendFilterPassLong = true;
                 }
-				if (direction == -1 && (WMAdirection == -1 || BarColor[0] == -1 || (BarColor[0] == -1 && CloudColor [0] == -2)) || (EMA(8)[0] > EMA(13)[0] && MACD(12,26,9).Diff[0] < 0 && direction == -1))
+				if (direction == -1 && (WMAdirection == -1 || BarColor[0] == -1 || (BarColor[0] == -1 && CloudColor [0] == -2)) || (EMA(8)[0] < EMA(13)[0] && MACD(12,26,9).Diff[0] < 0 && direction == -1))
                 {
                 	OPEntryTrendFilterPassShort = true;
                 }
@@ -525,7 +525,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 				}
 				
 				// The pivot rules below read the last and second-to-last pivots, so at least four
-				// stored pivots are required first.
+				// stored pivots are required first; a rule that reads five back checks for a fifth.
 				if (MyPivotList.Count < 4)
 					return;
 				
@@ -1004,7 +1004,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						MyPivotList[MyPivotList.Count -2].PivotBrickLowPrice - 3 * TickSize <= MyPivotList[MyPivotList.Count - 2].CurrentDayL)
 						lookingforVolatilityCrusherBEnabledRule2Long = true;
 					if (MyPivotList[MyPivotList.Count - 1].PivotBrickHighPrice + 3 * TickSize >= MyPivotList[MyPivotList.Count - 1].CurrentDayH ||
-						MyPivotList[MyPivotList.Count -2].PivotBrickLowPrice - 3 * TickSize <= MyPivotList[MyPivotList.Count - 2].CurrentDayH)
+						MyPivotList[MyPivotList.Count -2].PivotBrickHighPrice + 3 * TickSize >= MyPivotList[MyPivotList.Count - 2].CurrentDayH)
 						lookingforVolatilityCrusherBEnabledRule2Short = true;
 				}
 				//OB/OS
@@ -1017,7 +1017,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						EnterLongSniper();
 						Draw.Dot(this, "OBOSbEnabled" + CurrentBar.ToString(), false, 0, Low[0] + (High[0] - Low[0])/4,Brushes.DarkGoldenrod);
 					}
-					if (TradeShort && ADX(5)[1] >= 80 && RSI(20,3)[1] >= 30 && PsychologicalLine(20)[1] >= 75 && Close[0] < Open[0] && Close[1] > Open[1])
+					if (TradeShort && ADX(5)[1] >= 80 && RSI(20,3)[1] >= 70 && PsychologicalLine(20)[1] >= 75 && Close[0] < Open[0] && Close[1] > Open[1])
 					{
 						EnterShortSniper();
 						Draw.Dot(this, "OBOSbEnabled" + CurrentBar.ToString(), false, 0, High[0] - (High[0] - Low[0])/4,Brushes.OrangeRed);
@@ -1081,7 +1081,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						}
 					if (TradeShort && EMA(50)[0] < EMA(89)[0] && EMA(89)[0] < EMA(140)[0] && EMA(140)[0] < EMA(200)[0] && WMAdirection == -1 && 
 						(BarColor[0] == -1 || SniperSuperTrend(Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green).BarColor2[0] < 0) &&
-						MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 1].PivotBrickLowPrice && 
+						MyPivotList[MyPivotList.Count - 3].PivotBrickHighPrice > MyPivotList[MyPivotList.Count - 1].PivotBrickHighPrice && 
 						MyPivotList[MyPivotList.Count - 1].FirstPercentage < 85 && direction == 1 && Close[0] < EMA (9)[0] && 
 						Close[0] < EMA (13)[0] && Close[0] < EMA (21)[0] &&
 						Close[0] > Open[0] && Close[1] < Open[1])
@@ -1104,7 +1104,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						Counter++;
 					
 					if (TradeLong && Counter > 2 && EMA(50)[0] > EMA(89)[0] && EMA(89)[0] > EMA(140)[0] && EMA(140)[0] > EMA(200)[0] &&
-					    MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice > MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice &&
+					    MyPivotList.Count > 4 && MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice > MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice &&
 						MyPivotList[MyPivotList.Count - 3].FirstPercentage < 85 && MyPivotList[MyPivotList.Count - 3].SecondPercentage >= 100 &&
 						MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 1].PivotBrickLowPrice &&
 						MyPivotList[MyPivotList.Count - 1].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 3].PivotBrickClosePrice)
@@ -1134,7 +1134,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						Counter++;
 					
 					if (TradeShort && Counter > 2 && EMA(50)[0] < EMA(89)[0] && EMA(89)[0] < EMA(140)[0] && EMA(140)[0] < EMA(200)[0] &&
-					   MyPivotList[MyPivotList.Count - 5].PivotBrickHighPrice < MyPivotList[MyPivotList.Count - 3].PivotBrickHighPrice &&
+					   MyPivotList.Count > 4 && MyPivotList[MyPivotList.Count - 5].PivotBrickHighPrice < MyPivotList[MyPivotList.Count - 3].PivotBrickHighPrice &&
 						MyPivotList[MyPivotList.Count - 3].FirstPercentage < 85 && MyPivotList[MyPivotList.Count - 3].SecondPercentage >= 100 &&
 						MyPivotList[MyPivotList.Count - 3].PivotBrickHighPrice > MyPivotList[MyPivotList.Count - 1].PivotBrickHighPrice &&
 						MyPivotList[MyPivotList.Count - 1].PivotBrickHighPrice > MyPivotList[MyPivotList.Count - 3].PivotBrickClosePrice)
@@ -1324,7 +1324,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						if (MyPivotList[MyPivotList.Count - 1].ADX > 80 || MyPivotList[MyPivotList.Count - 3].ADX > 80)
 						{
 							if (MyPivotList[MyPivotList.Count - 1].FirstPercentage <= 85  && MyPivotList[MyPivotList.Count - 1].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice &&
-								MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice)
+								MyPivotList.Count > 4 && MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice)
 							{
 								if (Close[0] > Open[0] && Close[1] < Open[1])
 								{
@@ -1337,10 +1337,10 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 					}
 					if (TradeShort)
 					{
-						if (MyPivotList[MyPivotList.Count - 1].ADX > 80 || MyPivotList[MyPivotList.Count - 2].ADX > 80)
+						if (MyPivotList[MyPivotList.Count - 1].ADX > 80 || MyPivotList[MyPivotList.Count - 3].ADX > 80)
 						{
 							if (MyPivotList[MyPivotList.Count - 1].FirstPercentage <= 85 && MyPivotList[MyPivotList.Count - 1].PivotBrickHighPrice > MyPivotList[MyPivotList.Count - 3].PivotBrickHighPrice &&
-								MyPivotList[MyPivotList.Count - 3].PivotBrickHighPrice > MyPivotList[MyPivotList.Count - 5].PivotBrickHighPrice)
+								MyPivotList.Count > 4 && MyPivotList[MyPivotList.Count - 3].PivotBrickHighPrice > MyPivotList[MyPivotList.Count - 5].PivotBrickHighPrice)
 							{
 								if (Close[0] < Open[0] && Close[1] > Open[1])
 								{
@@ -1526,7 +1526,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						}
 						if (TradeShort && High[0] + 3 * TickSize >= CurrentDayOHL().CurrentHigh[0] && Close[0] < Open[0] && Close[1] > Open[1])
 						{
-							if (mySniperVol.Weak[0] > 0 || mySniperVol.Weak[0] > mySniperVol.VolumeEma[0])
+							if (mySniperVol.Weak[0] > 0 || mySniperVol.StrongWeak[0] > mySniperVol.VolumeEma[0])
 							{
 							EnterShortSniper();
 							Draw.Dot(this, "VolatilityOB1-" + CurrentBar.ToString(), false, 0, High[0] - (High[0] - Low[0])/4,Brushes.Cyan);
@@ -1560,7 +1560,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						{
 							if (mySniperVol.Strong[0] > 0 || mySniperVol.StrongWeak[0] > mySniperVol.VolumeEma[0])
 							{
-								if (WMAdirection == 1 || BarColor[0] == -1 ||
+								if (WMAdirection == 1 || BarColor[0] == 1 ||
 									SniperSuperTrend(Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green, Brushes.Green).BarColor[0] > 0)
 								{
 								EnterLongSniper();
@@ -1651,7 +1651,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 								(EMA(89)[0] > EMA(140)[0] && EMA(140)[0] > EMA(200)[0] && (WMAdirection == 1 || BarColor[0] == 1) &&
 									(MyPivotList.Last().FirstPercentage >= 1000 || MyPivotList.Last().SecondPercentage >= 1000)) ||
 								(MyPivotList.Last().FirstPercentage <= 85 && MyPivotList.Last().SecondPercentage >= 100 && MyPivotList[MyPivotList.Count - 3].ADX >= 80) ||
-								(MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice > MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice && 
+								(MyPivotList.Count > 4 && MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice > MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice && 
 									MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice > MyPivotList[MyPivotList.Count - 1].PivotBrickLowPrice && 
 									(MyPivotList[MyPivotList.Count-3].SecondPercentage >= 100 || MyPivotList[MyPivotList.Count-1].SecondPercentage >= 100) && 
 									MyPivotList[MyPivotList.Count-3].FirstPercentage <= 85 && MyPivotList[MyPivotList.Count-1].FirstPercentage >= 100))
@@ -1675,7 +1675,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 								(EMA(89)[0] < EMA(140)[0] && EMA(140)[0] < EMA(200)[0] && (WMAdirection == -1 || BarColor[0] == -1) &&
 									(MyPivotList.Last().FirstPercentage >= 1000 || MyPivotList.Last().SecondPercentage >= 1000)) ||
 								(MyPivotList.Last().FirstPercentage <= 85 && MyPivotList.Last().SecondPercentage >= 100 && MyPivotList[MyPivotList.Count - 3].ADX >= 80) ||
-								(MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice && 
+								(MyPivotList.Count > 4 && MyPivotList[MyPivotList.Count - 5].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice && 
 									MyPivotList[MyPivotList.Count - 3].PivotBrickLowPrice < MyPivotList[MyPivotList.Count - 1].PivotBrickLowPrice && 
 									(MyPivotList[MyPivotList.Count-3].SecondPercentage >= 100 || MyPivotList[MyPivotList.Count-1].SecondPercentage >= 100) && 
 									MyPivotList[MyPivotList.Count-3].FirstPercentage <= 85 && MyPivotList[MyPivotList.Count-1].FirstPercentage >= 100))
