@@ -79,6 +79,7 @@ namespace NinjaTrader.NinjaScript.Strategies
 			// out of range.
 			if(CurrentBars[0] < 1) 
 				return;
+			int trendAtBarStart = Trend;
 			if(Time[0].TimeOfDay >= TimeOpen.TimeOfDay)
 			{
 				// Trend 1 means the last entry was short, so this reverses a short into a long; it
@@ -141,8 +142,9 @@ namespace NinjaTrader.NinjaScript.Strategies
 			}	
 			
 			// Resetting to 0 once flat lets the fresh-entry checks above fire again on a later
-			// bar; while still in a position, only the reversal checks can enter.
-			if(Position.MarketPosition == MarketPosition.Flat)
+			// bar; while still in a position, only the reversal checks can enter. An entry sent
+			// on this bar fills after it, so the Trend it set is kept.
+			if(Position.MarketPosition == MarketPosition.Flat && Trend == trendAtBarStart)
 				Trend=0;
 			
 			
