@@ -61,8 +61,8 @@ namespace NinjaTrader.NinjaScript.Strategies
 			}
 			else if (State == State.DataLoaded)
 			{				
-				EMASlopeColor1				= EMASlopeColor(Close, Convert.ToInt32(Ema20), Brushes.LimeGreen, Brushes.Red, true);
-				EMA1						= EMA(Close, Convert.ToInt32(Ema20));
+				EMASlopeColor1				= EMASlopeColor(Close, Ema20, Brushes.LimeGreen, Brushes.Red, true);
+				EMA1						= EMA(Close, Ema20);
 				
 				
 				// Set properties for the indicator

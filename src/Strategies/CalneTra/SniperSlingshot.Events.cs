@@ -296,7 +296,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
             // A zero or negative MEEntryEnabled greys out button 10.
             if (buttonsArray != null && MEEntryEnabled <= 0)
             {
-                buttonsArray[10].Background= (System.Windows.Media.Brush)System.Windows.Media.Brushes.Silver;
+                buttonsArray[10].Background= System.Windows.Media.Brushes.Silver;
                 buttonsArray[10].Foreground = System.Windows.Media.Brushes.Black;
             }
         }

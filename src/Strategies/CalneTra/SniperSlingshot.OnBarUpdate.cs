@@ -340,8 +340,8 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 						// NaN rather than throw.
 						if (MyPivotList.Count > 2)
 						{
-							_mypivot.SecondPercentage = (double)CurrentLegVolume/(double)MyPivotList[MyPivotList.Count - 1].PivotVolume * 100;
-							_mypivot.FirstPercentage = (double)CurrentLegVolume/(double)MyPivotList[MyPivotList.Count - 2].PivotVolume * 100;
+							_mypivot.SecondPercentage = CurrentLegVolume/MyPivotList[MyPivotList.Count - 1].PivotVolume * 100;
+							_mypivot.FirstPercentage = CurrentLegVolume/MyPivotList[MyPivotList.Count - 2].PivotVolume * 100;
 						}
 							CurrentLegVolume = Volume[0];
 						MyPivotList.Add(_mypivot);

@@ -380,9 +380,9 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 			{
 				// SetStopLoss/SetProfitTarget must be called before the entry for the signal
 				// "LE1", because they apply to the next position opened under that name.
-				SetStopLoss("LE1", CalculationMode.Price, Close[0] + 0 * TickSize - Convert.ToDouble(Entry1StopLoss) * TickSize, false);
+				SetStopLoss("LE1", CalculationMode.Price, Close[0] + 0 * TickSize - Entry1StopLoss * TickSize, false);
 							
-				SetProfitTarget("LE1", CalculationMode.Price, Close[0] + 0 * TickSize + Convert.ToDouble(Entry1ProfitTarget) * TickSize, false);
+				SetProfitTarget("LE1", CalculationMode.Price, Close[0] + 0 * TickSize + Entry1ProfitTarget * TickSize, false);
 
 				
 				StopandReverseAdditionAttempts = 0;				
@@ -392,7 +392,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 				// ticks below the fill, and the target only Entry1ProfitTarget - 3 ticks above it.
 				// Example: Close 100.00, tick 0.25, stop 8, target 12 gives a limit of 100.75, a
 				// stop at 98.00 and a target at 103.00.
-				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE1 = EnterLongLimit(5, true, Convert.ToInt32(Entry1Qty), Close[0] + 3 * TickSize, "LE1");
+				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE1 = EnterLongLimit(5, true, Entry1Qty, Close[0] + 3 * TickSize, "LE1");
 				else if (FullAuto != 6 && AutoCEnabled == false)
 				{
 					Draw.Square(this, "ADXFilter" + CurrentBar, false, 0, Close[0], Brushes.Purple);
@@ -406,12 +406,12 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 			// also after Entry1's ADX check has passed.
 			if (RunnerTradeEnabled)
             {
-                SetStopLoss("LE3", CalculationMode.Price, Close[0] + 0 * TickSize - Convert.ToDouble(Entry3StopLoss) * TickSize, false);
-                SetProfitTarget("LE3", CalculationMode.Price, Close[0] + 0 * TickSize + Convert.ToDouble(Entry3ProfitTarget) * TickSize, false);
+                SetStopLoss("LE3", CalculationMode.Price, Close[0] + 0 * TickSize - Entry3StopLoss * TickSize, false);
+                SetProfitTarget("LE3", CalculationMode.Price, Close[0] + 0 * TickSize + Entry3ProfitTarget * TickSize, false);
 
 				// The ADX(5) check is repeated for the runner. If Entry1's check already failed in
 				// non-auto mode, the method has returned before reaching this point.
-				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE3 = EnterLongLimit(5, true, Convert.ToInt32(RunnerTradeQty), Close[0] + 3 * TickSize, "LE3");
+				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE3 = EnterLongLimit(5, true, RunnerTradeQty, Close[0] + 3 * TickSize, "LE3");
 				else if (FullAuto != 6 && AutoCEnabled == false)
 				{
 					Draw.Square(this, "ADXFilter" + CurrentBar, false, 0, Close[0], Brushes.Purple);
@@ -496,15 +496,15 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 			
 			if (Entry1Qty != 0)
 			{
-				SetStopLoss("SE1", CalculationMode.Price, Close[0] - 0 * TickSize + Convert.ToDouble(Entry1StopLoss) * TickSize, false);
-				SetProfitTarget("SE1", CalculationMode.Price, Close[0] - 0 * TickSize - Convert.ToDouble(Entry1ProfitTarget) * TickSize, false);
+				SetStopLoss("SE1", CalculationMode.Price, Close[0] - 0 * TickSize + Entry1StopLoss * TickSize, false);
+				SetProfitTarget("SE1", CalculationMode.Price, Close[0] - 0 * TickSize - Entry1ProfitTarget * TickSize, false);
 				
 				StopandReverseAdditionAttempts = 0;
 
 				// The short limit is placed 3 ticks below Close[0] while the stop and target are
 				// priced from Close[0]. This mirrors the long side: the effective stop distance
 				// widens by 3 ticks and the target distance shrinks by 3.
-				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) SE1 = EnterShortLimit(5, true, Convert.ToInt32(Entry1Qty), Close[0] - 3 * TickSize, "SE1");
+				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) SE1 = EnterShortLimit(5, true, Entry1Qty, Close[0] - 3 * TickSize, "SE1");
 				else if (FullAuto != 6 && AutoCEnabled == false)
 				{
 					Draw.Square(this, "ADXFilter" + CurrentBar, false, 0, Close[0], Brushes.Purple);
@@ -517,10 +517,10 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
             {
                 // The runner short stop and target are offset by one extra tick below Close,
                 // unlike SE1 and the long runner.
-                SetStopLoss("SE3", CalculationMode.Price, Close[0] - 1 * TickSize + Convert.ToDouble(Entry3StopLoss) * TickSize, false);
-                SetProfitTarget("SE3", CalculationMode.Price, Close[0] - 1 * TickSize - Convert.ToDouble(Entry3ProfitTarget) * TickSize, false);
+                SetStopLoss("SE3", CalculationMode.Price, Close[0] - 1 * TickSize + Entry3StopLoss * TickSize, false);
+                SetProfitTarget("SE3", CalculationMode.Price, Close[0] - 1 * TickSize - Entry3ProfitTarget * TickSize, false);
 
-				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) SE3 = EnterShortLimit(5, true, Convert.ToInt32(RunnerTradeQty), Close[0] - 3 * TickSize, "SE3");
+				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) SE3 = EnterShortLimit(5, true, RunnerTradeQty, Close[0] - 3 * TickSize, "SE3");
 				else if (FullAuto != 6 && AutoCEnabled == false)
 				{
 					Draw.Square(this, "ADXFilter" + CurrentBar, false, 0, Close[0], Brushes.Purple);
@@ -577,14 +577,14 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 			FirstTargetHit = false;
 
 			if (Entry1bQty != 0) {
-				SetStopLoss("LE1", CalculationMode.Ticks, Convert.ToDouble(Entry1bStopLoss), false);
+				SetStopLoss("LE1", CalculationMode.Ticks, Entry1bStopLoss, false);
 				
-				SetProfitTarget("LE1", CalculationMode.Ticks, Convert.ToDouble(Entry1bProfitTarget), false);
+				SetProfitTarget("LE1", CalculationMode.Ticks, Entry1bProfitTarget, false);
 
 				
 				StopandReverseAdditionAttempts = 0;				
 
-				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE1 = EnterLongLimit(5, true, Convert.ToInt32(Entry1bQty), Close[0] + 3 * TickSize, "LE1");
+				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE1 = EnterLongLimit(5, true, Entry1bQty, Close[0] + 3 * TickSize, "LE1");
 				else if (FullAuto != 6 && AutoCEnabled == false)
 				{
 					Draw.Square(this, "ADXFilter" + CurrentBar, false, 0, Close[0], Brushes.Purple);
@@ -594,10 +594,10 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 
 			if (RunnerTradeEnabled)
             {
-                SetStopLoss("LE3", CalculationMode.Ticks, Convert.ToDouble(Entry3StopLoss), false);
-                SetProfitTarget("LE3", CalculationMode.Ticks, Convert.ToDouble(Entry3ProfitTarget), false);
+                SetStopLoss("LE3", CalculationMode.Ticks, Entry3StopLoss, false);
+                SetProfitTarget("LE3", CalculationMode.Ticks, Entry3ProfitTarget, false);
 
-				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE3 = EnterLongLimit(5, true, Convert.ToInt32(RunnerTradeQty), Close[0] + 3 * TickSize, "LE3");
+				if (!ADXFilter || (ADXFilter && ADX(5)[0] > ADXFilterMinimum)) LE3 = EnterLongLimit(5, true, RunnerTradeQty, Close[0] + 3 * TickSize, "LE3");
 				else if (FullAuto != 6 && AutoCEnabled == false)
 				{
 					Draw.Square(this, "ADXFilter" + CurrentBar, false, 0, Close[0], Brushes.Purple);
