@@ -13,6 +13,7 @@ using System.Windows.Threading;
 using NinjaTrader.BarsPeriodTypes;
 using NinjaTrader.Cbi;
 using NinjaTrader.Custom;
+using NinjaTrader.Custom.Indicators;
 using NinjaTrader.Data;
 using NinjaTrader.Gui;
 using NinjaTrader.Gui.Chart;
@@ -426,10 +427,10 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 				// higher timeframes of 8, 12, 16 and 20. These four must stay first among the
 				// added series, and keep this order, because the same multipliers are passed to
 				// SniperTrend in DataLoaded.
-				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)1596, Value = BarsPeriod.Value * 2, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 2 }); 
-				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)1596, Value = BarsPeriod.Value * 3, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 3 }); 
-				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)1596, Value = BarsPeriod.Value * 4, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 4 }); 
-				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)1596, Value = BarsPeriod.Value * 5, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 5 }); 
+				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)ExtendedBarsPeriodType.Renko, Value = BarsPeriod.Value * 2, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 2 }); 
+				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)ExtendedBarsPeriodType.Renko, Value = BarsPeriod.Value * 3, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 3 }); 
+				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)ExtendedBarsPeriodType.Renko, Value = BarsPeriod.Value * 4, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 4 }); 
+				AddDataSeries(new BarsPeriod{ BarsPeriodType = (BarsPeriodType)ExtendedBarsPeriodType.Renko, Value = BarsPeriod.Value * 5, BaseBarsPeriodValue = BarsPeriod.BaseBarsPeriodValue * 5 }); 
 				#endregion
 				#region Others
 				// The order of these AddDataSeries calls fixes their BarsInProgress indexes, so
