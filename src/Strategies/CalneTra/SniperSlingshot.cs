@@ -445,7 +445,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 				{
 					// The handler is attached during Configure and removed in Terminated. Both use
 					// the same method, so the removal matches the subscription.
-					ChartPanel.MouseUp += new System.Windows.Input.MouseButtonEventHandler(mouseMoveEvent);
+					ChartPanel.MouseUp += new System.Windows.Input.MouseButtonEventHandler(mouseUpEvent);
 				}
 			}
 			else if (State == State.Historical)
@@ -464,7 +464,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 			{
 				if(ChartPanel != null)
 				{
-					ChartPanel.MouseUp -= new System.Windows.Input.MouseButtonEventHandler(mouseMoveEvent);
+					ChartPanel.MouseUp -= new System.Windows.Input.MouseButtonEventHandler(mouseUpEvent);
 				}
 				if (ChartControl != null)
 				{
@@ -505,7 +505,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 		}
         #endregion
 		
-		private void mouseMoveEvent(object sender, System.Windows.Input.MouseEventArgs e)
+		private void mouseUpEvent(object sender, System.Windows.Input.MouseEventArgs e)
 		{
 			// This records local wall-clock time, not bar time, so comparisons with it only make
 			// sense in real time.
