@@ -532,7 +532,7 @@ namespace NinjaTrader.NinjaScript.Strategies.CalneTra
 
 
 		/// <summary>
-		/// Variant entry that uses currency-based stop and target and skips the level and choppy
+		/// Variant entry that uses tick-based stop and target and skips the level and choppy
 		/// filters. The stop-and-reverse sequencing is the same as in EnterLongSniper.
 		/// </summary>
 		private void EnterLongSniperb()
